@@ -163,7 +163,7 @@ namespace Welririx.MeterManagement.Water
 			// Both values are cast straight to bool, so the state value set in InitView and the
 			// checkbox value have to be present.
 			bool blnDisableAutoSchedule = (bool)GetStateValue(m_SVDisableAutoSchedule);
-			bool chkDisable= (bool)GetControlValContaining(m_DISABLEAUTOSCHEDULECheckBox);
+			bool chkDisable= (bool)GetControlValueContaining(m_DISABLEAUTOSCHEDULECheckBox);
 
             if(objExportSettingState != null)
 			{
@@ -394,7 +394,7 @@ namespace Welririx.MeterManagement.Water
 									// With auto scheduling off, the added route gets a zero
 									// interval, an empty unit and frequency, and the null-default
 									// export date, whatever the popup row holds.
-									if(!(bool)GetControlValContaining(m_DISABLEAUTOSCHEDULECheckBox))
+									if(!(bool)GetControlValueContaining(m_DISABLEAUTOSCHEDULECheckBox))
 									{
 										iTimeInterval							= CastToInt(objSelectedExportRouteRow.Cells.GetByInternalColumnID("TimeInterval").Value);
 										sTimeIntervalUnit						= CastToString(objSelectedExportRouteRow.Cells.GetByInternalColumnID("TimeIntervalUnit").Value);												
@@ -732,7 +732,7 @@ namespace Welririx.MeterManagement.Water
 								// are used only on the auto-scheduling path, because a schedule
 								// with auto scheduling off is created with no overwrite prompt.
 								DataRow[] drOverwrittenRoutes = dtExportRoutes.Select("gcIsScheduled = True");
-                                if ((bool)GetControlValContaining(m_DISABLEAUTOSCHEDULECheckBox))
+                                if ((bool)GetControlValueContaining(m_DISABLEAUTOSCHEDULECheckBox))
                                 {
                                     result = result + CreateReadingExportRouteSchedule();
                                     return result;
@@ -881,7 +881,7 @@ namespace Welririx.MeterManagement.Water
                         // With auto scheduling off, the batch server details are never read or
                         // checked. blnIsValidTaskServerDetails stays true, so generation goes
                         // ahead without a server or task.
-                        if ((bool) GetControlValContaining(m_DISABLEAUTOSCHEDULECheckBox))
+                        if ((bool) GetControlValueContaining(m_DISABLEAUTOSCHEDULECheckBox))
                         {
                             objReadingExportSchedule.DisableAutoScheduling = true;
                         }
@@ -1248,7 +1248,7 @@ namespace Welririx.MeterManagement.Water
                 // When checked, the export dates are cleared and the ExportDate column is hidden.
                 // When unchecked, each row with a next reading date gets an export date calculated
                 // again. The next reading date stays optional in both cases.
-                if ((bool)GetControlValContaining(m_DISABLEAUTOSCHEDULECheckBox))
+                if ((bool)GetControlValueContaining(m_DISABLEAUTOSCHEDULECheckBox))
                 {
                     SaveStateValue(m_SVDisableAutoSchedule, true);
                     objExportRouteState.Columns["gcExportDate"].HideAlways = true;
@@ -1380,7 +1380,7 @@ namespace Welririx.MeterManagement.Water
 		{
 			Result result = Result.Success;
 			bool blnValidTimeInterval = true;
-            bool blnDisableAutoSchedule = (bool)GetControlValContaining(m_DISABLEAUTOSCHEDULECheckBox);
+            bool blnDisableAutoSchedule = (bool)GetControlValueContaining(m_DISABLEAUTOSCHEDULECheckBox);
 			// Zero or a negative interval is allowed only while auto scheduling is off.
 			if(!blnDisableAutoSchedule && p_iTimeInterval <= NullDefault.IntDefault)
 			{
@@ -1432,7 +1432,7 @@ namespace Welririx.MeterManagement.Water
 			DateTime dtExportDate = NullDefault.DateTimeDefault;
 			// With auto scheduling off, neither the export date calculation nor the past-date
 			// check runs. The row then gets the null-default export date.
-			if(! (bool)GetControlValContaining(m_DISABLEAUTOSCHEDULECheckBox))
+			if(! (bool)GetControlValueContaining(m_DISABLEAUTOSCHEDULECheckBox))
 			{
 				result = GetExportDate(p_dtNextReadingDate, out dtExportDate);
 			}
@@ -1440,7 +1440,7 @@ namespace Welririx.MeterManagement.Water
 			if(result.IsSuccess)
 			{
 				bool blnValidExportDate = true;
-				if (!(bool)GetControlValContaining(m_DISABLEAUTOSCHEDULECheckBox))
+				if (!(bool)GetControlValueContaining(m_DISABLEAUTOSCHEDULECheckBox))
 				{
 					result = result + ValidateExportDate(dtExportDate, out blnValidExportDate);
 				}
@@ -1672,7 +1672,7 @@ namespace Welririx.MeterManagement.Water
 					IReadingExportSetupCollection objReadingExportSetups = NewComponent(m_READINGEXPORTSETUPSMoniker,CurrentUser) as IReadingExportSetupCollection;
 					if(objReadingExportSetups != null)
 					{
-						result = objReadingExportSetups.GetReadingExportSetup(ExportType.ExportNew);
+						result = objReadingExportSetups.GetReadingExportSetup(ExportType.MeterReading);
 					}
 					else
 					{

@@ -8,7 +8,6 @@ using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.ClientScript;
 
 namespace Welririx.MeterManagement.Water
 {

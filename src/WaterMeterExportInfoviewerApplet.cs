@@ -11,8 +11,6 @@ using Welririx.Core.BatchProcessing;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Events;
 using Welririx.UI.Web.Controls;
-using Welririx.Resources;
-using Welririx.Security;
 
 namespace Welririx.MeterManagement.Water
 {
@@ -2499,9 +2497,9 @@ namespace Welririx.MeterManagement.Water
 
                     if(objReadingExportSetup1 != null)
                     {
-                        // Only the first fixed-length export setup is copied into the CompList
+                        // Only the first meter reading export setup is copied into the CompList
                         // setup. If none exists, the user is told and the view closes.
-                        returnResult = objReadingExportSetup1.GetReadingExportSetup(ExportType.fixedLength);
+                        returnResult = objReadingExportSetup1.GetReadingExportSetup(ExportType.MeterReading);
                     }
                     else
                     {

@@ -12,7 +12,6 @@ using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
 using Welririx.MeterManagement.Water;
-using Welririx.Resources;
 
 namespace Welririx.MeterManagement.Water {
 	public class WaterMeterExportLookupApplet : VisualApplet {

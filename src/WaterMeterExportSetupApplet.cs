@@ -3,20 +3,13 @@ using System.Data;
 using System.Collections;
 
 using Welririx.Core;
-using Welririx.Core.Authorization;
 using Welririx.Core.Business;
-using Welririx.Data;
 
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.Core.Search;
 
-using Welririx.BillingManagement.BusinessModel;
-using Welririx.BillingManagement.Data;
-using Welririx.BillingManagement.Web;
 using Welririx.Core.BatchProcessing;
-using Welririx.BillingManagement.Common;
 using Welririx.Core.DataOutput;
 using System.Text.RegularExpressions;
 
@@ -797,6 +790,7 @@ namespace Welririx.MeterManagement.Water
             {
                 result += this.DisplayMessage("INVALIDPriorDays", NullDefault.StringDefault, NullDefault.StringDefault, 
                             NullDefault.StringDefault, m_PRIORNUMBEROFDAYSEditBox);
+                result += new Result(this, AppletResultCodes.VALIDATIONFailed, ResultSeverity.Error, "INVALIDPriorDays");
             }
 
             return result;
