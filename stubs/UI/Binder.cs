@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using Welririx.Core;
 using Welririx.Core.Business;
@@ -16,7 +17,14 @@ namespace Welririx.UI.Web
         public static object GetPath(object p_objRoot, string p_sPath)
         {
             object objValue = p_objRoot;
-            foreach (string sStep in p_sPath.Split('.'))
+            string[] arSteps = p_sPath.Split('.');
+            // A path may start with the class name of the object it is read from ("ReadingExportRoute.Route.RouteId").
+            if (p_objRoot != null && arSteps.Length > 1 && FindProperty(p_objRoot.GetType(), arSteps[0]) == null
+                && (p_objRoot.GetType().Name == arSteps[0] || p_objRoot.GetType().GetInterfaces().Any(i => i.Name == "I" + arSteps[0])))
+            {
+                arSteps = arSteps.Skip(1).ToArray();
+            }
+            foreach (string sStep in arSteps)
             {
                 if (objValue == null)
                 {

@@ -219,6 +219,19 @@ namespace Welririx.UI.Web
 
         public virtual Result DefaultSaveRule() { return Result.Success; }
 
+        /// <summary>The base clear rule: takes the validation texts off the view's controls.</summary>
+        public virtual Result DefaultClearRule()
+        {
+            if (Page != null)
+            {
+                foreach (FieldControl objControl in Welririx.UI.Web.Controls.Page.Fields(Page))
+                {
+                    objControl.ValidationMessage = null;
+                }
+            }
+            return Result.Success;
+        }
+
         /// <summary>Runs InitialLoad once, on the first display of the view.</summary>
         internal Result RunInitialLoad()
         {
