@@ -269,6 +269,9 @@ namespace Welririx.MeterManagement.Water
         {
             Result result = Result.Success;
 
+            result += this.FillTab(this.VContext.SourceID, Converter.CastToString(p_keys[0]), m_ASCXEXCEPTIONS);
+            result += this.RefreshExceptionGrid();
+
             return result;
         }
 

@@ -17,8 +17,8 @@ namespace Welririx.MeterManagement.Water
     /// </summary>
     public class WaterMeterExportSetupExceptionsTab : System.Web.UI.UserControl
     {
-        protected Welririx.UI.Web.Controls.Grid grdExceptions;
-        protected Welririx.UI.Web.Controls.GridColumn gcKeyColumn;
+        protected Welririx.UI.Web.Controls.Grid grdCycleReadingExportExceptions;
+        protected Welririx.UI.Web.Controls.GridColumn gcBatchProcessExceptionKey;
         protected Welririx.UI.Web.Controls.GridColumn gcCode;
         /// <summary>
         /// Field names must match the control IDs in the markup, so keep the spelling.
