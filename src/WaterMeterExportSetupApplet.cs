@@ -793,7 +793,7 @@ namespace Welririx.MeterManagement.Water
             {
                 result += this.DisplayMessage("INVALIDPriorDays", NullDefault.StringDefault, NullDefault.StringDefault, 
                             NullDefault.StringDefault, m_PRIORNUMBEROFDAYSEditBox);
-                result += new Result(this, AppletResultCodes.VALIDATIONFailed, ResultSeverity.Error, "INVALIDPriorDays");
+                result += new Result(this, AppletResultCodes.VALIDATIONFailed, ResultSeverity.Error, "The prior number of days is past a year.");
             }
 
             return result;

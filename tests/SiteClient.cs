@@ -132,9 +132,10 @@ namespace Welririx.MeterManagement.Water.Tests
         {
             int iIndex = p_arFields.FindIndex(f => f.Key == p_sName);
             p_arFields.RemoveAll(f => f.Key == p_sName);
-            if (p_sValue != null)
+            // Several values (several rows picked in a grid) are given one a line.
+            foreach (string sValue in p_sValue == null ? new string[0] : Enumerable.Reverse(p_sValue.Split('\n')))
             {
-                p_arFields.Insert(iIndex < 0 ? p_arFields.Count : iIndex, new KeyValuePair<string, string>(p_sName, p_sValue));
+                p_arFields.Insert(iIndex < 0 ? p_arFields.Count : iIndex, new KeyValuePair<string, string>(p_sName, sValue));
             }
         }
 

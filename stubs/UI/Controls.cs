@@ -54,7 +54,7 @@ namespace Welririx.UI.Web.Controls
 
         internal virtual ControlState SaveState()
         {
-            return new ControlState { Value = Value, Enabled = Enabled, Required = Required, ValidationMessage = ValidationMessage };
+            return new ControlState { Value = Value, Enabled = Enabled, Required = Required };
         }
 
         internal virtual void RestoreState(ControlState p_objState)
@@ -62,7 +62,6 @@ namespace Welririx.UI.Web.Controls
             Value = p_objState.Value;
             Enabled = p_objState.Enabled ?? Enabled;
             Required = p_objState.Required ?? Required;
-            ValidationMessage = p_objState.ValidationMessage;
         }
 
         internal virtual void ReadBinding(ComponentList p_objList)
@@ -459,7 +458,7 @@ namespace Welririx.UI.Web.Controls
         protected override void Render(HtmlTextWriter p_objWriter)
         {
             TabPage objCurrent = Current;
-            p_objWriter.Write("<div class=\"wrx-tabpane\" id=\"" + ClientID + "\"><div class=\"wrx-tabs\">");
+            p_objWriter.Write("<div class=\"wrx-tabpane\" id=\"" + ClientID + "\"><input type=\"hidden\" name=\"" + UniqueID + "\" value=\"" + (objCurrent == null ? "" : objCurrent.ID) + "\" /><div class=\"wrx-tabs\">");
             foreach (TabPage objPage in Controls.OfType<TabPage>())
             {
                 p_objWriter.Write("<a href=\"#\" class=\"wrx-tab" + (objPage == objCurrent ? " wrx-current" : "") + "\" data-tab=\"" + objPage.ID + "\" onclick=\"" + Raise("__Tab", objPage.ID) + ";return false;\">" + Encode(objPage.Title) + "</a>");

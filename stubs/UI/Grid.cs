@@ -131,7 +131,7 @@ namespace Welririx.UI.Web.Controls
             GridState objState = State;
             objState.DeletedKeys.Clear();
             objState.UpdatedRows.Clear();
-            if (p_objForm[UniqueID + "$shown"] == null)
+            if (p_objForm[UniqueID] == null)
             {
                 return;
             }
@@ -191,7 +191,7 @@ namespace Welririx.UI.Web.Controls
             GridState objState = State;
             List<GridColumn> arColumns = AllColumns.Where(c => !objState.IsHidden(c)).ToList();
             GridSubColumnBind objSub = Controls.OfType<GridSubColumnBind>().FirstOrDefault();
-            p_objWriter.Write("<div class=\"wrx-grid\" id=\"" + ClientID + "\"><input type=\"hidden\" name=\"" + UniqueID + "$shown\" value=\"1\" />");
+            p_objWriter.Write("<div class=\"wrx-grid\" id=\"" + ClientID + "\"><input type=\"hidden\" name=\"" + UniqueID + "\" value=\"1\" />");
             if (!string.IsNullOrEmpty(AddMethod))
             {
                 p_objWriter.Write("<button type=\"button\" class=\"wrx-add\" onclick=\"" + Raise(AddMethod, "") + "\"" + DisabledAttribute + ">Add</button>");

@@ -223,7 +223,7 @@ namespace Welririx.UI.Web.Controls
             }
             if (Applet.LastError != null)
             {
-                sbHtml.Append("<div class=\"wrx-error\" id=\"wrxError\">" + HttpUtility.HtmlEncode(Applet.LastError) + "</div>");
+                sbHtml.Append("<div class=\"wrx-error\" id=\"wrxError\">The action did not complete: " + HttpUtility.HtmlEncode(Applet.LastError) + "</div>");
             }
             PendingMessage objMessage = Applet.Message;
             if (objMessage != null)

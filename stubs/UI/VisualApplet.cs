@@ -43,7 +43,6 @@ namespace Welririx.UI.Web
         public object Value;
         public bool? Enabled;
         public bool? Required;
-        public string ValidationMessage;
         public List<DropDownItem> Items;
     }
 
