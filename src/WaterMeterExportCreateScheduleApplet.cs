@@ -32,7 +32,7 @@ namespace Welririx.MeterManagement.Water
 		private const string m_EXCLUDEBILLEDDAYSEditBox = "ebExcludeBilledDays";
 		private const string m_EXCLUDESRBEFOREDAYSEditBox = "ebExcludeServiceRequestBeforeDays";
 		private const string m_EXCLUDESRAFTERDAYSEditBox = "ebExcludeServiceRequestAfterDays";
-		private const string m_EXPORTLASTREADINGDAYSEditBox = "ebExportLastReadingDays";
+		private const string m_EXPORTLASTREADINGDAYSEditBox = "ebExportLastReadingDaysAgo";
 		private const string m_EXPORTOPTIONSALLOWOUTSTANDINGCheckBox = "chkAllowOutstandingRoutes";
 		private const string m_CONCATENATEROUTESCheckBox = "chkConcatenateRoutes";
         private const string m_DISABLEAUTOSCHEDULECheckBox = "chkDisableAutoScheduling";
@@ -1682,7 +1682,7 @@ namespace Welririx.MeterManagement.Water
 					{
 						if(objReadingExportSetups.Count > NullDefault.IntDefault)
 						{
-							// The first setup returned for ExportNew is copied into the component
+							// The first meter reading setup returned is copied into the component
 							// that SetDefaultValues added, so later CompList lookups see the
 							// loaded values.
 							result = result + objReadingExportSetup.CopyFrom(objReadingExportSetups[0]);							

@@ -22,7 +22,7 @@ namespace Welririx.MeterManagement.Water
 		    protected Welririx.UI.Web.Controls.DropDownBox ddExportFileTemplate;
 		    protected Welririx.UI.Web.Controls.EditBox ebSenderCode;
 		    protected Welririx.UI.Web.Controls.EditBox ebReceiverCode;
-		    protected Welririx.UI.Web.Controls.DropDownBox ddSortBy;
+		    protected Welririx.UI.Web.Controls.DropDownBox ddSortByColumns;
 		    protected Welririx.UI.Web.Controls.CheckBox chkConcatenateRoutes;
 		    /// <summary>
 		    /// The exclusion checkboxes each go with a day-count edit box further down.

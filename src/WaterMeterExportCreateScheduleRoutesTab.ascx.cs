@@ -19,13 +19,13 @@ namespace Welririx.MeterManagement.Water
 		{
     protected Welririx.UI.Web.Controls.GroupArea gaCycle;
 		    /// <summary>
-		    /// Grid1, Grid2 and CheckBox1 are bound by ID from markup; a rename must be made in
-		    /// both places.
+		    /// grdRoute, Grid2 and chkAllowOutStanding are bound by ID from markup; a rename must be
+		    /// made in both places.
 		    /// </summary>
-		    protected Welririx.UI.Web.Controls.Grid Grid1;
+		    protected Welririx.UI.Web.Controls.Grid grdRoute;
 		    protected Welririx.UI.Web.Controls.Grid Grid2;
     protected Welririx.UI.Web.Controls.GroupArea gaRoute;
-    protected Welririx.UI.Web.Controls.CheckBox CheckBox1;
+    protected Welririx.UI.Web.Controls.CheckBox chkAllowOutStanding;
 
         private void Page_Load(object sender, System.EventArgs e)
         {

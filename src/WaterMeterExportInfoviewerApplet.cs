@@ -86,7 +86,7 @@ namespace Welririx.MeterManagement.Water
         private const string m_EXCLUDEBILLEDDAYSEditBox = "ebExcludeBilledDays";
         private const string m_EXCLUDESRBEFOREDAYSEditBox = "ebExcludeServiceRequestBeforeDays";
         private const string m_EXCLUDESRAFTERDAYSEditBox = "ebExcludeServiceRequestAfterDays";
-        private const string m_EXPORTLASTREADINGDAYSEditBox = "ebExportLastReadingDays";
+        private const string m_EXPORTLASTREADINGDAYSEditBox = "ebExportLastReadingDaysAgo";
         private const string m_EXPORTOPTIONSALLOWOUTSTANDINGCheckBox = "chkAllowOutstandingRoutes";
         private const string m_CONCATENATEROUTESCheckBox = "chkConcatenateRoutes";
         private const string m_ROUTESTabPage = "tabRoutes";

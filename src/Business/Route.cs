@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Data;
 using Welririx.Core;
 using Welririx.Core.Business;
@@ -55,7 +57,7 @@ namespace Welririx.MeterManagement.Water
     /// A meter reading route, stored in metermanagement_water.route with its cycle from
     /// metermanagement_water.readingcycle.
     /// </summary>
-    public class Route : IRoute
+    public class Route : IRoute, ISearchable
     {
         /// <summary>
         /// Select list of a route and its cycle; the query it is used in joins route r and
@@ -119,6 +121,22 @@ namespace Welririx.MeterManagement.Water
                     result += Result.NoDataFound;
                 }
             }
+            return result;
+        }
+
+        /// <summary>Every route, for the route searches.</summary>
+        public Result SearchAll(out IList p_arFound)
+        {
+            DataTable dtRoutes;
+            Result result = DataServices.ExecSQL("SELECT " + m_COLUMNS + "FROM " + m_FROM + "ORDER BY r.routeid", null, out dtRoutes);
+            List<Route> arRoutes = new List<Route>();
+            foreach (DataRow drRoute in dtRoutes.Rows)
+            {
+                Route objRoute = new Route { CurrentUser = CurrentUser };
+                objRoute.Fill(drRoute);
+                arRoutes.Add(objRoute);
+            }
+            p_arFound = arRoutes;
             return result;
         }
 

@@ -431,4 +431,11 @@ namespace Welririx.Core.Data
             return GetEnumerator();
         }
     }
+
+    /// <summary>A component whose objects a search popup can load, to filter them.</summary>
+    public interface ISearchable
+    {
+        /// <summary>Loads every object of the kind.</summary>
+        Result SearchAll(out IList p_arFound);
+    }
 }

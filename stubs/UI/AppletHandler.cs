@@ -89,6 +89,10 @@ namespace Welririx.UI.Web
                 objView.ID = "View";
                 m_objForm.Controls.Add(objView);
             }
+            if (Applet is SearchApplet)
+            {
+                ((SearchApplet)Applet).PrepareView(m_objForm);
+            }
         }
     }
 }

@@ -40,6 +40,9 @@ namespace Welririx.UI.Web.Controls
 
         public string Moniker { get; set; }
 
+        /// <summary>Property path, rooted at the searched class, that a search box filters on.</summary>
+        public string SearchPath { get; set; }
+
         /// <summary>The control's value: text, bool, selected value or grid state.</summary>
         public virtual object Value { get; set; }
 

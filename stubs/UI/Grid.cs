@@ -238,7 +238,7 @@ namespace Welririx.UI.Web.Controls
             {
                 Type objEnum = ServerApplication.FindType(p_objColumn.EnumType ?? "");
                 IEnumerable<string> arNames = objEnum == null ? new string[0] : Enum.GetNames(objEnum);
-                return "<select name=\"" + sName + "\"" + sChange + DisabledAttribute + ">" + string.Concat(arNames.Select(n => "<option" + (n == sText ? " selected=\"selected\"" : "") + ">" + Encode(n) + "</option>")) + "</select>";
+                return "<select name=\"" + sName + "\"" + sChange + DisabledAttribute + ">" + (arNames.Contains(sText) ? "" : "<option value=\"\" selected=\"selected\"></option>") + string.Concat(arNames.Select(n => "<option" + (n == sText ? " selected=\"selected\"" : "") + ">" + Encode(n) + "</option>")) + "</select>";
             }
             if (!string.IsNullOrEmpty(p_objColumn.EditType))
             {
