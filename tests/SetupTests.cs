@@ -1,7 +1,7 @@
 // Jobs 1 to 5 of the Meter Reading Export Setup screen, driven over HTTP against the running site.
-using System.Collections.Generic;
 using System.Data;
 using Xunit;
+using static Welririx.MeterManagement.Water.Tests.TestData;
 
 namespace Welririx.MeterManagement.Water.Tests
 {
@@ -16,16 +16,6 @@ namespace Welririx.MeterManagement.Water.Tests
             SiteClient objSite = new SiteClient();
             objSite.Get(m_SETUP);
             return objSite;
-        }
-
-        private static Dictionary<string, string> Values(params string[] p_arPairs)
-        {
-            Dictionary<string, string> objValues = new Dictionary<string, string>();
-            for (int i = 0; i < p_arPairs.Length; i += 2)
-            {
-                objValues[p_arPairs[i]] = p_arPairs[i + 1];
-            }
-            return objValues;
         }
 
         private static DataTable StoredSetups()

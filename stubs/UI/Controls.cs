@@ -432,6 +432,10 @@ namespace Welririx.UI.Web.Controls
         /// <summary>Adds a tab page; the page adds it again on every later request.</summary>
         public void Add(TabPage p_objPage)
         {
+            if (m_objPane.Controls.OfType<TabPage>().Any(p => p.ID == p_objPage.ID))
+            {
+                return;
+            }
             m_objPane.Controls.Add(p_objPage);
             Page objPage = m_objPane.Page as Page;
             if (objPage != null && objPage.Applet != null)

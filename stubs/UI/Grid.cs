@@ -140,21 +140,26 @@ namespace Welririx.UI.Web.Controls
             {
                 return;
             }
+            // The edited rows are copies with the posted values; Data keeps the values the grid was given.
+            DataTable dtUpdates = objState.Data.Table.Clone();
             foreach (DataRowView objRow in objState.Data)
             {
+                DataRow objEdited = dtUpdates.NewRow();
+                objEdited.ItemArray = objRow.Row.ItemArray;
                 bool bChanged = false;
                 foreach (GridColumn objColumn in AllColumns.Where(c => !string.IsNullOrEmpty(c.EditType)))
                 {
                     string sPosted = p_objForm[UniqueID + "$cell$" + Converter.CastToString(objRow[objState.KeyName]) + "$" + objColumn.Key];
                     if (sPosted != null && sPosted != Converter.CastToString(objRow[objColumn.Key]))
                     {
-                        objRow.Row[objColumn.Key] = sPosted.Length == 0 ? (object)DBNull.Value : Binder.ConvertTo(sPosted, objRow.Row.Table.Columns[objColumn.Key].DataType);
+                        objEdited[objColumn.Key] = sPosted.Length == 0 ? (object)DBNull.Value : Binder.ConvertTo(sPosted, dtUpdates.Columns[objColumn.Key].DataType);
                         bChanged = true;
                     }
                 }
                 if (bChanged)
                 {
-                    objState.UpdatedRows.Add(objState.RowOf(objRow.Row));
+                    dtUpdates.Rows.Add(objEdited);
+                    objState.UpdatedRows.Add(objState.RowOf(objEdited));
                 }
             }
         }
@@ -168,14 +173,6 @@ namespace Welririx.UI.Web.Controls
                 string sKey = p_sArg.Substring(7);
                 objState.DeletedKeys.Add(objState.TypedKey(sKey));
                 objState.SelectedKeys.Remove(sKey);
-                if (string.IsNullOrEmpty(Bind) && objState.Data != null)
-                {
-                    DataRow objRow = objState.Data.Table.Rows.Cast<DataRow>().FirstOrDefault(r => Converter.CastToString(r[objState.KeyName]) == sKey);
-                    if (objRow != null)
-                    {
-                        objState.Data.Table.Rows.Remove(objRow);
-                    }
-                }
                 return "";
             }
             if (p_sArg.StartsWith("select:"))

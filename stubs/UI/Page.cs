@@ -94,15 +94,6 @@ namespace Welririx.UI.Web.Controls
             if (!Applet.InitialLoadDone)
             {
                 result += Applet.RunInitialLoad();
-                foreach (TabPane objPane in All<TabPane>(this).ToList())
-                {
-                    TabPage objCurrent = objPane.Current;
-                    if (objCurrent != null && !string.IsNullOrEmpty(objCurrent.Method) && Applet.Redirect == null)
-                    {
-                        Applet.VContext = new VisualContext { SourceID = objPane.UniqueID };
-                        result += Applet.Invoke(objCurrent.Method, objCurrent.ID);
-                    }
-                }
             }
             else if (bPostBack)
             {
@@ -119,7 +110,42 @@ namespace Welririx.UI.Web.Controls
                     result += objCallback(arArgs);
                 }
             }
+            result += FillShownTabs();
             Applet.LastError = VisualApplet.ShowFailure(result);
+        }
+
+        /// <summary>Runs the Method of each shown tab page that is still empty (first display, a tab pane just loaded).</summary>
+        private Result FillShownTabs()
+        {
+            Result result = Result.Success;
+            HashSet<TabPage> objFired = new HashSet<TabPage>();
+            for (TabPane objPane = NextEmptyPane(objFired); objPane != null && Applet.Redirect == null; objPane = NextEmptyPane(objFired))
+            {
+                TabPage objPage = objPane.Current;
+                objFired.Add(objPage);
+                Applet.VContext = new VisualContext { SourceID = objPane.UniqueID };
+                result += Applet.Invoke(objPage.Method, objPage.ID);
+            }
+            return result;
+        }
+
+        private TabPane NextEmptyPane(HashSet<TabPage> p_objFired)
+        {
+            return All<TabPane>(this).FirstOrDefault(p => p.Current != null && !string.IsNullOrEmpty(p.Current.Method) && p.Current.Controls.Count == 0
+                && !p_objFired.Contains(p.Current) && IsShown(p));
+        }
+
+        /// <summary>Whether the control is on the current page of every tab pane around it.</summary>
+        private static bool IsShown(Control p_objControl)
+        {
+            for (Control objParent = p_objControl.Parent; objParent != null; objParent = objParent.Parent)
+            {
+                if (objParent is TabPage && objParent.Parent is TabPane && ((TabPane)objParent.Parent).Current != objParent)
+                {
+                    return false;
+                }
+            }
+            return true;
         }
 
         /// <summary>Runs the event: a message box answer, Save, Close, a tab click or an applet handler.</summary>
@@ -140,6 +166,11 @@ namespace Welririx.UI.Web.Controls
                     return Applet.DefaultSaveRule();
                 case "__Close":
                     return Applet.CloseView();
+                case "__InfoPrevious":
+                case "__InfoNext":
+                    InfoViewerApplet objViewer = Applet as InfoViewerApplet;
+                    object objKey = objViewer == null ? null : objViewer.NeighbourKey(p_sMethod == "__InfoNext");
+                    return objKey == null ? Result.Success : p_sMethod == "__InfoNext" ? objViewer.InfoNextButtonClicked(objKey, false) : objViewer.InfoPreviousButtonClicked(objKey, false);
                 case "__Tab":
                     TabPane objPane = objSource as TabPane;
                     TabPage objPage = objPane == null ? null : objPane.Pages.Cast<TabPage>().FirstOrDefault(p => p.ID == p_sArg);
@@ -217,6 +248,11 @@ namespace Welririx.UI.Web.Controls
                 + ".wrx-validation{color:#b00;margin-left:6px}.wrx-error{color:#b00;border:1px solid #b00;padding:4px}.wrx-tabs a{display:inline-block;padding:4px 10px;border:1px solid #999;margin-right:2px;text-decoration:none}"
                 + ".wrx-current{background:#dde}.wrx-grid table{border-collapse:collapse}.wrx-grid td,.wrx-grid th{border:1px solid #ccc;padding:2px 6px}.wrx-subrow td{font-size:11px;color:#444}"
                 + "#wrxMessageBox{position:fixed;top:30%;left:30%;background:#fff;border:2px solid #335;padding:16px;min-width:300px}fieldset{margin:6px 0}</style>");
+            if (this is InfoViewerPage)
+            {
+                sbHtml.Append("<div class=\"wrx-infonav\"><button type=\"button\" onclick=\"wrxRaise('','__InfoPrevious','')\">&lt; Previous</button> "
+                    + "<button type=\"button\" onclick=\"wrxRaise('','__InfoNext','')\">Next &gt;</button></div>");
+            }
             if (!string.IsNullOrEmpty(Applet.ViewTitle))
             {
                 sbHtml.Append("<h2 class=\"wrx-title\">" + HttpUtility.HtmlEncode(Applet.ViewTitle) + "</h2>");

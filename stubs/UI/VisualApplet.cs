@@ -529,14 +529,52 @@ namespace Welririx.UI.Web
     /// <summary>An applet that shows one record and moves to the previous and next ones.</summary>
     public abstract class InfoViewerApplet : VisualApplet
     {
-        public virtual Result InfoNextButtonClicked(object p_objKey, bool p_bWindowClosed) { return Result.Success; }
+        private const string m_SVKEY = "InfoViewer.Key";
+        private const string m_SVCOMPONENT = "InfoViewer.CompListId";
 
-        public virtual Result InfoPreviousButtonClicked(object p_objKey, bool p_bWindowClosed) { return Result.Success; }
+        public virtual Result InfoNextButtonClicked(object p_objKey, bool p_bWindowClosed) { return ShowRecord(p_objKey); }
+
+        public virtual Result InfoPreviousButtonClicked(object p_objKey, bool p_bWindowClosed) { return ShowRecord(p_objKey); }
+
+        /// <summary>Loads the viewed component with the record's key (its property COMPONENTKey, then LoadByKey).</summary>
+        private Result ShowRecord(object p_objKey)
+        {
+            SaveStateValue(m_SVKEY, p_objKey);
+            string sComponent = Converter.CastToString(GetStateValue(m_SVCOMPONENT));
+            object objComponent = CompList.GetByID(sComponent);
+            PropertyInfo objKey = objComponent == null ? null : objComponent.GetType().GetProperty(sComponent + "Key");
+            MethodInfo objLoad = objComponent == null ? null : objComponent.GetType().GetMethod("LoadByKey", Type.EmptyTypes);
+            if (objKey == null || objLoad == null)
+            {
+                return new Result(this, 9050, ResultSeverity.Error, "The viewed component " + sComponent + " cannot be loaded by key");
+            }
+            objKey.SetValue(objComponent, Converter.CastToInt(p_objKey), null);
+            return (Result)objLoad.Invoke(objComponent, null);
+        }
+
+        /// <summary>The key of the next or previous record of the viewed component (its table, in key order), or null.</summary>
+        internal object NeighbourKey(bool p_bNext)
+        {
+            string sTable = Converter.CastToString(GetStateValue(m_SVCOMPONENT)).ToLowerInvariant();
+            System.Data.DataTable dtTables;
+            Welririx.Core.Data.DBParameterCollection objParms = new Welririx.Core.Data.DBParameterCollection();
+            objParms.Add("@table", sTable);
+            Welririx.Core.Data.DataServices.ExecSQL("SELECT table_schema FROM information_schema.tables WHERE table_name = @table", objParms, out dtTables);
+            if (dtTables.Rows.Count == 0)
+            {
+                return null;
+            }
+            objParms.Add("@key", Converter.CastToInt(GetStateValue(m_SVKEY)));
+            System.Data.DataTable dtKey;
+            Welririx.Core.Data.DataServices.ExecSQL("SELECT " + (p_bNext ? "min" : "max") + "(" + sTable + "key) FROM " + dtTables.Rows[0][0] + "." + sTable
+                + " WHERE " + sTable + "key " + (p_bNext ? ">" : "<") + " @key", objParms, out dtKey);
+            return dtKey.Rows.Count == 0 || dtKey.Rows[0][0] is DBNull ? null : dtKey.Rows[0][0];
+        }
 
         public Result InitInfoViewer(object p_objKey, string p_sCompListId)
         {
-            SaveStateValue("InfoViewer.Key", p_objKey);
-            SaveStateValue("InfoViewer.CompListId", p_sCompListId);
+            SaveStateValue(m_SVKEY, p_objKey);
+            SaveStateValue(m_SVCOMPONENT, p_sCompListId);
             return Result.Success;
         }
     }

@@ -1,0 +1,125 @@
+// Jobs 6 to 9: the Create Meter Reading Export Schedule screen and its route popup, over HTTP.
+using System.Data;
+using Xunit;
+using static Welririx.MeterManagement.Water.Tests.TestData;
+
+namespace Welririx.MeterManagement.Water.Tests
+{
+    public class CreateScheduleTests
+    {
+        /// <summary>The screen on its Routes tab, with the setup and routes in a known state.</summary>
+        private static SiteClient OpenRoutesTab(bool p_bAllowOutstanding)
+        {
+            StoredSetup(p_bAllowOutstanding);
+            ResetRoutes();
+            SiteClient objSite = new SiteClient();
+            objSite.Get(m_CREATESCHEDULE);
+            objSite.Raise("tpCycleMeterExport", "__Tab", "tabRoutes");
+            return objSite;
+        }
+
+        /// <summary>Adds the routes through the popup.</summary>
+        private static void AddRoutes(SiteClient p_objSite, params string[] p_arRouteIds)
+        {
+            p_objSite.Raise("grdRoute", "OnAddReadingExportRoute");
+            p_objSite.Raise("btnSelect", "OnSelect", "", Values("gridRoute$sel", string.Join("\n", System.Array.ConvertAll(p_arRouteIds, r => RouteKey(r).ToString()))));
+        }
+
+        [Fact]
+        public void OpenNeedsAStoredSetupAndShowsItsOptions()
+        {
+            Database.Query("DELETE FROM metermanagement_water.readingexportsetup");
+            SiteClient objSite = new SiteClient();
+            objSite.Get(m_CREATESCHEDULE);
+            Assert.Contains("No meter reading export setup is stored. Save the export setup first.", objSite.Html);
+            Assert.DoesNotContain("tpCycleMeterExport", objSite.Html);
+
+            StoredSetup(false);
+            objSite.Get(m_CREATESCHEDULE);
+            Assert.Equal("SND01", objSite.Field("ebSenderCode"));
+            Assert.Equal("CSV", objSite.Field("ddExportFileTemplate"));
+            Assert.Equal("on", objSite.Field("chkExcludeMetersBilled"));
+            Assert.True(objSite.Disabled("chkExcludeMetersServiceRequest"));
+        }
+
+        [Fact]
+        public void RoutePopupSearchesAndReturnsSeveralRoutes()
+        {
+            SiteClient objSite = OpenRoutesTab(true);
+            objSite.Raise("grdRoute", "OnAddReadingExportRoute");
+            Assert.Contains(">R0202<", objSite.Html);
+
+            objSite.Raise("btnSearch", "PerformSearch", "", Values("ebCycle", "C02"));
+            Assert.Contains(">R0201<", objSite.Html);
+            Assert.DoesNotContain(">R0101<", objSite.Html);
+
+            objSite.Raise("btnSelect", "OnSelect", "", Values("gridRoute$sel", RouteKey("R0201") + "\n" + RouteKey("R0202")));
+            Assert.Contains(">R0201<", objSite.Html);
+            Assert.Contains(">R0202<", objSite.Html);
+            Assert.Contains("Create Meter Reading Export Schedule", objSite.Html);
+        }
+
+        [Fact]
+        public void PopupHidesOutstandingRoutesUnlessAllowedAndRoutesInTheGrid()
+        {
+            SiteClient objSite = OpenRoutesTab(false);
+            AddRoutes(objSite, "R0101");
+
+            objSite.Raise("grdRoute", "OnAddReadingExportRoute");
+
+            Assert.Contains(">R0102<", objSite.Html);
+            Assert.DoesNotContain(">R0202<", objSite.Html);
+            Assert.DoesNotContain(">R0101<", objSite.Html);
+        }
+
+        [Fact]
+        public void RoutesAreAddedDeletedAndEditedOnTheRoute()
+        {
+            SiteClient objSite = OpenRoutesTab(true);
+            AddRoutes(objSite, "R0101", "R0301");
+            int iDeleted = RouteKey("R0301"), iEdited = RouteKey("R0101");
+
+            objSite.Raise("grdRoute", "OnDeleteRoute", "delete:" + iDeleted);
+            Assert.DoesNotContain(">R0301<", objSite.Html);
+
+            objSite.Raise("grdRoute", "OnUpdateRoute", "update:" + iEdited, Values("grdRoute$cell$" + iEdited + "$gcTimeInterval", "3", "grdRoute$cell$" + iEdited + "$gcTimeIntervalUnit", "Week"));
+
+            DataTable dtRoute = Database.Query("SELECT timeinterval, timeintervalunit FROM metermanagement_water.route WHERE routekey = @key", "@key", iEdited);
+            Assert.Equal(3, dtRoute.Rows[0][0]);
+            Assert.Equal("W", dtRoute.Rows[0][1]);
+            Assert.Contains("3 Week", objSite.Html);
+        }
+
+        [Fact]
+        public void EditingAScheduledRouteAsksBeforeItIsOverwritten()
+        {
+            SiteClient objSite = OpenRoutesTab(true);
+            Database.Query("UPDATE metermanagement_water.route SET isscheduledforexport = 'Y' WHERE routeid = 'R0102'");
+            AddRoutes(objSite, "R0102");
+            int iRoute = RouteKey("R0102");
+            string sInterval = "grdRoute$cell$" + iRoute + "$gcTimeInterval";
+
+            objSite.Raise("grdRoute", "OnUpdateRoute", "update:" + iRoute, Values(sInterval, "2"));
+            Assert.Contains("Overwrite its schedule?", objSite.Html);
+            Assert.Equal(1, Database.Scalar("SELECT timeinterval FROM metermanagement_water.route WHERE routekey = @key", "@key", iRoute));
+
+            objSite.Raise("", "__MessageBox", "Yes");
+            Assert.Equal(2, Database.Scalar("SELECT timeinterval FROM metermanagement_water.route WHERE routekey = @key", "@key", iRoute));
+        }
+
+        [Fact]
+        public void ABadIntervalOrPastDateIsRefusedWithItsMessage()
+        {
+            SiteClient objSite = OpenRoutesTab(true);
+            AddRoutes(objSite, "R0101");
+            int iRoute = RouteKey("R0101");
+
+            objSite.Raise("grdRoute", "OnUpdateRoute", "update:" + iRoute, Values("grdRoute$cell$" + iRoute + "$gcTimeInterval", "0"));
+            Assert.Contains("needs a time interval greater than zero.", objSite.Html);
+
+            objSite.Raise("grdRoute", "OnUpdateRoute", "update:" + iRoute, Values("grdRoute$cell$" + iRoute + "$gcNextReadingDate", "01/02/2020"));
+            Assert.Contains("has an export date in the past.", objSite.Html);
+            Assert.Equal(1, Database.Scalar("SELECT timeinterval FROM metermanagement_water.route WHERE routekey = @key", "@key", iRoute));
+        }
+    }
+}

@@ -1,0 +1,44 @@
+// Shared data steps of the tests: form values, a stored setup, the seeded routes in a known state.
+using System.Collections.Generic;
+
+namespace Welririx.MeterManagement.Water.Tests
+{
+    public static class TestData
+    {
+        public const string m_CREATESCHEDULE = "Applet.axd?moniker=Welririx.MeterManagement.Water.WaterMeterExportCreateScheduleApplet";
+
+        /// <summary>Form values from name, value pairs.</summary>
+        public static Dictionary<string, string> Values(params string[] p_arPairs)
+        {
+            Dictionary<string, string> objValues = new Dictionary<string, string>();
+            for (int i = 0; i < p_arPairs.Length; i += 2)
+            {
+                objValues[p_arPairs[i]] = p_arPairs[i + 1];
+            }
+            return objValues;
+        }
+
+        /// <summary>One stored meter reading setup, writing to the folder, with outstanding routes allowed or not.</summary>
+        public static void StoredSetup(bool p_bAllowOutstanding, string p_sFolder = "/tmp")
+        {
+            Database.Query("DELETE FROM metermanagement_water.readingexportsetup");
+            Database.Query("INSERT INTO metermanagement_water.readingexportsetup (exporttype, exportdirectorypath, exporttemplatefile, sendercode, receivercode, "
+                + "sortbycolumns, daysbeforenextreadingday, isconcatroutestoonefile, isallowoutstandingroutes, isexcludebilled, excludebilledbeforedays, "
+                + "isexcludemeterswithoutaccount) VALUES (@type, @folder, 'CSV', 'SND01', 'RCV01', 'RouteId,Sequence', 5, 'N', @allow, 'Y', 21, 'Y')",
+                "@type", (int)ExportType.MeterReading, "@folder", p_sFolder, "@allow", p_bAllowOutstanding ? "Y" : "N");
+        }
+
+        /// <summary>The seeded routes back to their seed values, none scheduled for export.</summary>
+        public static void ResetRoutes()
+        {
+            Database.Query("UPDATE metermanagement_water.route SET isscheduledforexport = 'N', isoutforactivity = CASE routeid WHEN 'R0202' THEN 'Y' ELSE 'N' END, "
+                + "nextscheduleddatetime = CURRENT_DATE + 40, timeinterval = 1, timeintervalunit = 'M'");
+        }
+
+        /// <summary>Key of a seeded route by its id.</summary>
+        public static int RouteKey(string p_sRouteId)
+        {
+            return (int)Database.Scalar("SELECT routekey FROM metermanagement_water.route WHERE routeid = @id", "@id", p_sRouteId);
+        }
+    }
+}
