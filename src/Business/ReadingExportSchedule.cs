@@ -6,6 +6,8 @@ using System.Text.RegularExpressions;
 using Welririx.Core;
 using Welririx.Core.BatchProcessing;
 using Welririx.Core.Business;
+using Welririx.Core.ConfigurationNew.Derived.BatchManager;
+using Welririx.Core.ConfigurationNew.Derived.MeterManagement;
 using Welririx.Core.Data;
 
 namespace Welririx.MeterManagement.Water
@@ -166,9 +168,10 @@ namespace Welririx.MeterManagement.Water
     #region ReadingExportSchedule
     /// <summary>
     /// An export schedule, stored in metermanagement_water.readingexportschedule with its routes
-    /// (readingexportroute) and runs (readingexportactivity and their details).
+    /// (readingexportroute) and runs (readingexportactivity and their details). The batch runner
+    /// runs it through <see cref="IBatchRunnable"/>.
     /// </summary>
-    public class ReadingExportSchedule : IReadingExportSchedule
+    public class ReadingExportSchedule : IReadingExportSchedule, IBatchRunnable
     {
         #region Constants
         private const string m_TABLE = "metermanagement_water.readingexportschedule";
@@ -181,7 +184,8 @@ namespace Welririx.MeterManagement.Water
         private const long m_NULLTIMEINTERVALUNITCode = 7528992;
         private const long m_INVALIDTIMEINTERVALUNITCode = 7528991;
         private const long m_FAILEDOperationCode = 7528900;
-        private const long m_NOTAVAILABLECode = 7528901;
+        private const long m_NOBATCHSERVERCode = 7528902;
+        private const string m_SCHEDULEINPUTS = "WaterMeterExportCreateScheduleInputs";
 
         /// <summary>The columns <see cref="Update"/> and the insert store, in the order of <see cref="GetColumnValues"/>.</summary>
         private const string m_COLUMNS = "exporttype, exportdirectorypath, exporttemplatefile, sendercode, receivercode, sortbycolumns, "
@@ -402,14 +406,17 @@ namespace Welririx.MeterManagement.Water
             Schedule.CurrentUser = CurrentUser;
             if (m_iScheduleKey > 1)
             {
-                // TODO(batch): the lead checks this load against the batch stand-in.
                 Schedule.ScheduleKey = m_iScheduleKey;
                 result += Schedule.LoadByKey();
             }
 
-            // TODO(import): load the import schedule linked to this export schedule once the
-            // import-side stand-in can; until then the link is an unloaded import schedule (none).
+            // The linked import schedule is the one that reads this schedule's files; without one
+            // it stays an import schedule without record that still points at this schedule.
             m_objLinkedImportSchedule = ServerApplication.NewComponent(m_IMPORTSCHEDULEMoniker, CurrentUser) as IReadingImportSchedule;
+            if (m_objLinkedImportSchedule != null)
+            {
+                result += m_objLinkedImportSchedule.LoadByExportSchedule(this);
+            }
             return result;
         }
 
@@ -664,10 +671,59 @@ namespace Welririx.MeterManagement.Water
             }
             if (result.IsSuccess && !DisableAutoScheduling)
             {
-                // TODO(batch): create the batch task and schedule from Schedule (task name, type and
-                // moniker, server; due at ExportDate), save them and store their key in schedulekey.
-                result += new Result(this, m_NOTAVAILABLECode, ResultSeverity.Error,
-                    "The export schedule " + ReadingExportScheduleKey + " and its routes are stored, but its batch task and schedule are not available yet in GenerateSchedule().");
+                result += CreateBatchSchedule();
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Creates the batch task (name, type and moniker from the module settings) and its
+        /// schedule on the default batch server, due at <see cref="ExportDate"/> for this export
+        /// schedule, and stores the schedule's key with the export schedule.
+        /// </summary>
+        private Result CreateBatchSchedule()
+        {
+            Result result = Result.Success;
+            MeterManagementConfig objConfig = (MeterManagementConfig)ServerApplication.ConfigContext.GetConfig("MeterManagement");
+            EnumConfigElement objInputs = objConfig.Config.GetEnumElement(m_SCHEDULEINPUTS);
+            Schedule = new Schedule();
+            Schedule.CurrentUser = CurrentUser;
+            Schedule.Task.CurrentUser = CurrentUser;
+            foreach (ValueConfigElement objInput in objInputs.Enums)
+            {
+                string sValue = Converter.CastToString(objInput.Value);
+                switch (objInput.ID)
+                {
+                    case "TaskName": Schedule.Task.TaskName = sValue; break;
+                    case "TaskType": Schedule.Task.TaskType = sValue; break;
+                    case "Moniker": Schedule.Task.Moniker = sValue; break;
+                }
+            }
+            IServer objServer = BatchManagerConfig.GetDefaultServer(CurrentUser);
+            if (objServer == null)
+            {
+                result += new Result(this, m_NOBATCHSERVERCode, ResultSeverity.Error,
+                    "There is no default batch server for export schedule " + ReadingExportScheduleKey + " in CreateBatchSchedule().");
+            }
+            else
+            {
+                Schedule.Server = objServer;
+                Schedule.TimeSchedule.StartingDate = ExportDate;
+                result += Schedule.SaveSchedule();
+            }
+            if (result.IsSuccess)
+            {
+                result += Schedule.Task.ScheduleToRun(ExportDate, ReadingExportScheduleKey, Schedule);
+            }
+            if (result.IsSuccess)
+            {
+                DataTable dtUpdate;
+                DBParameterCollection objParms = new DBParameterCollection();
+                objParms.Add("@schedulekey", Schedule.ScheduleKey);
+                objParms.Add("@key", ReadingExportScheduleKey);
+                result += DataServices.ExecSQL("UPDATE " + m_TABLE + " SET schedulekey = @schedulekey WHERE readingexportschedulekey = @key",
+                    objParms, out dtUpdate);
+                m_iScheduleKey = Schedule.ScheduleKey;
             }
             return result;
         }
@@ -786,7 +842,7 @@ namespace Welririx.MeterManagement.Water
         /// Sets the route's scheduled-for-export flag from its entries: 'Y' while it is in a
         /// schedule that has not run yet and was not taken over by a newer schedule.
         /// </summary>
-        private static Result RefreshScheduledForExport(int p_iRouteKey)
+        internal static Result RefreshScheduledForExport(int p_iRouteKey)
         {
             DataTable dtUpdate;
             DBParameterCollection objParms = new DBParameterCollection();
@@ -839,19 +895,18 @@ namespace Welririx.MeterManagement.Water
             }
             if (result.IsSuccess)
             {
-                // TODO(batch): schedule the batch task to run at the batch schedule's time.
-                result += new Result(this, m_NOTAVAILABLECode, ResultSeverity.Error,
-                    "The routes of export schedule " + ReadingExportScheduleKey + " are stored, but scheduling its run is not available yet in ScheduleRun().");
+                result += Schedule.Task.ScheduleToRun(Schedule.TimeSchedule.StartingDate, ReadingExportScheduleKey, Schedule);
             }
             return result;
         }
 
-        /// <summary>Schedules a rerun at the batch schedule's time.</summary>
+        /// <summary>
+        /// Schedules a rerun at the batch schedule's time: the batch schedule is due then for this
+        /// export schedule. The run is a rerun when <see cref="IsRerun"/> is stored as set.
+        /// </summary>
         public Result ScheduleReRun()
         {
-            // TODO(batch): record that the schedule's rerun is due at the batch schedule's time.
-            return new Result(this, m_NOTAVAILABLECode, ResultSeverity.Error,
-                "Scheduling a rerun of export schedule " + ReadingExportScheduleKey + " is not available yet in ScheduleReRun().");
+            return Schedule.Task.ScheduleToRun(Schedule.TimeSchedule.StartingDate, ReadingExportScheduleKey, Schedule);
         }
 
         /// <summary>Deletes the schedule with its routes and runs, and its batch schedule.</summary>
@@ -884,9 +939,34 @@ namespace Welririx.MeterManagement.Water
             }
             if (result.IsSuccess && m_iScheduleKey > 1)
             {
-                // TODO(batch): delete the batch schedule m_iScheduleKey and its task.
-                result += new Result(this, m_NOTAVAILABLECode, ResultSeverity.Error,
-                    "Export schedule " + ReadingExportScheduleKey + " is deleted, but deleting its batch schedule is not available yet in DeleteSchedule().");
+                DBParameterCollection objBatchParms = new DBParameterCollection();
+                objBatchParms.Add("@schedule", m_iScheduleKey);
+                objBatchParms.Add("@task", Schedule.Task.TaskKey);
+                result += DataServices.ExecSQL("DELETE FROM batchprocessing.schedule WHERE schedulekey = @schedule;"
+                    + "DELETE FROM batchprocessing.task WHERE taskkey = @task", objBatchParms, out dtDelete);
+            }
+            return result;
+        }
+        #endregion
+
+        #region RunBatch
+        /// <summary>
+        /// Runs the export schedule whose key is p_iItemKey for the batch runner (p_iScheduleKey is
+        /// the batch schedule that came due): a run, or a rerun when <see cref="IsRerun"/> is set.
+        /// </summary>
+        public Result RunBatch(int p_iScheduleKey, int p_iItemKey)
+        {
+            Result result = Result.Success;
+            ReadingExportScheduleKey = p_iItemKey;
+            result += LoadByKey();
+            if (result.IsNoDataFound)
+            {
+                result += new Result(this, m_FAILEDOperationCode, ResultSeverity.Error,
+                    "Export schedule " + p_iItemKey + " of batch schedule " + p_iScheduleKey + " not found in RunBatch().");
+            }
+            if (result.IsSuccess)
+            {
+                result += new ReadingExportRun(this).Run();
             }
             return result;
         }

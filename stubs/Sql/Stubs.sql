@@ -25,15 +25,18 @@ CREATE TABLE IF NOT EXISTS batchprocessing.task (
 );
 
 -- Schedules of a task: startingdate = when the next run is due, itemkey = the key of what the
--- run is for (e.g. the export schedule), as recorded by Task.ScheduleToRun.
+-- run is for (e.g. the export schedule), as recorded by Task.ScheduleToRun; lastrundate = the
+-- startingdate that the batch runner last ran (due again once startingdate differs from it).
 CREATE SEQUENCE IF NOT EXISTS batchprocessing.schedule_seq START WITH 2;
 CREATE TABLE IF NOT EXISTS batchprocessing.schedule (
     schedulekey   int PRIMARY KEY DEFAULT nextval('batchprocessing.schedule_seq'),
     taskkey       int NOT NULL REFERENCES batchprocessing.task (taskkey),
     serverkey     int REFERENCES batchprocessing.server (serverkey),
     startingdate  timestamp,
-    itemkey       int
+    itemkey       int,
+    lastrundate   timestamp
 );
+ALTER TABLE batchprocessing.schedule ADD COLUMN IF NOT EXISTS lastrundate timestamp;
 
 -- User exception codes of the product.
 CREATE SEQUENCE IF NOT EXISTS batchprocessing.userexceptioncode_seq START WITH 2;
