@@ -100,7 +100,7 @@ namespace Welririx.MeterManagement.Water.Tests
             string sInterval = "grdRoute$cell$" + iRoute + "$gcTimeInterval";
 
             objSite.Raise("grdRoute", "OnUpdateRoute", "update:" + iRoute, Values(sInterval, "2"));
-            Assert.Contains("Overwrite its schedule?", objSite.Html);
+            Assert.Contains("Already scheduled for export. Overwrite the schedule?", objSite.Html);
             Assert.Equal(1, Database.Scalar("SELECT timeinterval FROM metermanagement_water.route WHERE routekey = @key", "@key", iRoute));
 
             objSite.Raise("", "__MessageBox", "Yes");
@@ -120,6 +120,67 @@ namespace Welririx.MeterManagement.Water.Tests
             objSite.Raise("grdRoute", "OnUpdateRoute", "update:" + iRoute, Values("grdRoute$cell$" + iRoute + "$gcNextReadingDate", "01/02/2020"));
             Assert.Contains("has an export date in the past.", objSite.Html);
             Assert.Equal(1, Database.Scalar("SELECT timeinterval FROM metermanagement_water.route WHERE routekey = @key", "@key", iRoute));
+        }
+
+        private static int NewestSchedule()
+        {
+            return (int)Database.Scalar("SELECT COALESCE(max(readingexportschedulekey), 0) FROM metermanagement_water.readingexportschedule");
+        }
+
+        [Fact]
+        public void SaveNeedsRoutesThenStoresTheScheduleItsRoutesAndItsTask()
+        {
+            SiteClient objSite = OpenRoutesTab(true);
+            int iBefore = NewestSchedule();
+            objSite.Raise("nbSave", "__Save");
+            Assert.Contains("Add at least one route to the schedule.", objSite.Html);
+            Assert.Equal(iBefore, NewestSchedule());
+
+            AddRoutes(objSite, "R0101", "R0201");
+            objSite.Raise("nbSave", "__Save");
+
+            Assert.Contains("The meter reading export schedule has been created.", objSite.Html);
+            int iSchedule = NewestSchedule();
+            DataTable dtRoutes = Database.Query("SELECT r.routeid FROM metermanagement_water.readingexportroute er JOIN metermanagement_water.route r ON r.routekey = er.routekey "
+                + "WHERE er.readingexportschedulekey = @key ORDER BY r.routeid", "@key", iSchedule);
+            Assert.Equal(new object[] { "R0101", "R0201" }, new[] { dtRoutes.Rows[0][0], dtRoutes.Rows[1][0] });
+            Assert.Equal("Water Meter Reading Export", Database.Scalar("SELECT t.taskname FROM metermanagement_water.readingexportschedule e "
+                + "JOIN batchprocessing.schedule s ON s.schedulekey = e.schedulekey JOIN batchprocessing.task t ON t.taskkey = s.taskkey WHERE e.readingexportschedulekey = @key", "@key", iSchedule));
+            Assert.Equal("Y", Database.Scalar("SELECT isscheduledforexport FROM metermanagement_water.route WHERE routeid = 'R0101'"));
+        }
+
+        [Fact]
+        public void SaveAsksAboutScheduledAndOutstandingRoutes()
+        {
+            SiteClient objSite = OpenRoutesTab(true);
+            Database.Query("UPDATE metermanagement_water.route SET isscheduledforexport = 'Y' WHERE routeid = 'R0102'");
+            AddRoutes(objSite, "R0102", "R0202");
+            int iBefore = NewestSchedule();
+
+            objSite.Raise("nbSave", "__Save");
+            Assert.Contains("( R0102 ) Already scheduled for export. Overwrite the schedule?", objSite.Html);
+            objSite.Raise("", "__MessageBox", "Yes");
+            Assert.Contains("Outstanding routes. Schedule them anyway?", objSite.Html);
+            Assert.Equal(iBefore, NewestSchedule());
+            objSite.Raise("", "__MessageBox", "Yes");
+
+            Assert.Contains("The meter reading export schedule has been created.", objSite.Html);
+            Assert.True(NewestSchedule() > iBefore);
+        }
+
+        [Fact]
+        public void SaveNamesTheRouteWhoseExportDateIsPast()
+        {
+            SiteClient objSite = OpenRoutesTab(true);
+            Database.Query("UPDATE metermanagement_water.route SET nextscheduleddatetime = CURRENT_DATE + 1 WHERE routeid = 'R0301'");
+            AddRoutes(objSite, "R0101", "R0301");
+            int iBefore = NewestSchedule();
+
+            objSite.Raise("nbSave", "__Save");
+
+            Assert.Contains("Route [R0301] ", objSite.Html);
+            Assert.Contains("has an export date in the past.", objSite.Html);
+            Assert.Equal(iBefore, NewestSchedule());
         }
     }
 }

@@ -165,16 +165,19 @@ namespace Welririx.MeterManagement.Water.Tests
             {
                 objResponse = (HttpWebResponse)ex.Response;
             }
+            string sLocation;
             using (objResponse)
             using (StreamReader objReader = new StreamReader(objResponse.GetResponseStream(), Encoding.UTF8))
             {
                 Status = objResponse.StatusCode;
                 Html = objReader.ReadToEnd();
                 Url = p_objUri.ToString();
-                if ((int)Status / 100 == 3 && objResponse.Headers["Location"] != null)
-                {
-                    return Send(new Uri(p_objUri, objResponse.Headers["Location"]), null);
-                }
+                sLocation = objResponse.Headers["Location"];
+            }
+            // The redirect is followed once the response is closed, so that its connection is free again.
+            if ((int)Status / 100 == 3 && sLocation != null)
+            {
+                return Send(new Uri(p_objUri, sLocation), null);
             }
             if ((int)Status >= 500)
             {
