@@ -1,5 +1,6 @@
 // Stand-in for the product's Welririx.Core.BatchProcessing tasks: what a batch server runs (name,
-// type, the moniker of the class that runs it) and its schedules (table batchprocessing.task).
+// type, the moniker of the class that runs it, its condition as XML) and its schedules (table
+// batchprocessing.task).
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -17,10 +18,12 @@ namespace Welririx.Core.BatchProcessing
         string TaskName { get; set; }
         string TaskType { get; set; }
         string Moniker { get; set; }
+        string TaskConfig { get; set; }
         bool IsLoaded { get; }
         bool IsNullRec { get; }
         List<Schedule> Schedule { get; }
         Result LoadByKey();
+        Result SaveTaskConfig();
         Result ScheduleToRun(DateTime p_dtRunAt, int p_iItemKey, Schedule p_objSchedule);
     }
 
@@ -34,12 +37,14 @@ namespace Welririx.Core.BatchProcessing
         #region Fields
 
         private const string m_SQLLOAD =
-            "SELECT taskkey, taskname, tasktype, moniker FROM batchprocessing.task WHERE taskkey = @taskkey";
+            "SELECT taskkey, taskname, tasktype, moniker, taskconfig FROM batchprocessing.task WHERE taskkey = @taskkey";
         private const string m_SQLLOADSCHEDULES =
             "SELECT schedulekey, serverkey, startingdate FROM batchprocessing.schedule WHERE taskkey = @taskkey ORDER BY schedulekey";
         private const string m_SQLSCHEDULETORUN =
             "UPDATE batchprocessing.schedule SET startingdate = @startingdate, itemkey = @itemkey " +
             "WHERE schedulekey = @schedulekey AND taskkey = @taskkey RETURNING schedulekey";
+        private const string m_SQLSAVETASKCONFIG =
+            "UPDATE batchprocessing.task SET taskconfig = @taskconfig WHERE taskkey = @taskkey RETURNING taskkey";
 
         private readonly List<Schedule> m_arSchedules = new List<Schedule>();
 
@@ -61,6 +66,9 @@ namespace Welririx.Core.BatchProcessing
 
         /// <summary>Full class name of what runs the task.</summary>
         public string Moniker { get; set; } = NullDefault.StringDefault;
+
+        /// <summary>The task's condition as XML (written by the task manager); empty when it has none.</summary>
+        public string TaskConfig { get; set; } = NullDefault.StringDefault;
 
         /// <summary>True once <see cref="LoadByKey"/> found the task.</summary>
         public bool IsLoaded { get; internal set; }
@@ -100,6 +108,7 @@ namespace Welririx.Core.BatchProcessing
                     TaskName = Converter.CastToString(drTask["taskname"]);
                     TaskType = Converter.CastToString(drTask["tasktype"]);
                     Moniker = Converter.CastToString(drTask["moniker"]);
+                    TaskConfig = Converter.CastToString(drTask["taskconfig"]);
                     result += LoadSchedules();
                     IsLoaded = result.IsSuccess;
                 }
@@ -107,6 +116,23 @@ namespace Welririx.Core.BatchProcessing
                 {
                     result += Result.NoDataFound;
                 }
+            }
+            return result;
+        }
+
+        /// <summary>Stores <see cref="TaskConfig"/> with the stored task.</summary>
+        public Result SaveTaskConfig()
+        {
+            Result result = Result.Success;
+            DataTable dtUpdated;
+            DBParameterCollection objParms = new DBParameterCollection();
+            objParms.Add("@taskconfig", TaskConfig);
+            objParms.Add("@taskkey", TaskKey);
+
+            result += DataServices.ExecSQL(m_SQLSAVETASKCONFIG, objParms, out dtUpdated);
+            if (result.IsSuccess && dtUpdated.Rows.Count == NullDefault.IntDefault)
+            {
+                result += new Result(this, 1, ResultSeverity.Error, "Task " + TaskKey + " not found in SaveTaskConfig().");
             }
             return result;
         }

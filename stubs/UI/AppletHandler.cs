@@ -15,7 +15,7 @@ namespace Welririx.UI.Web
         void BuildView(Control p_objContainer);
     }
 
-    /// <summary>Applet.axd?moniker=FULL.CLASS.NAME: creates the applet, runs InitView and shows its view.</summary>
+    /// <summary>Applet.axd?moniker=FULL.CLASS.NAME[&amp;key=K]: creates the applet, runs InitView and shows its view.</summary>
     public class AppletHandler : IHttpHandler, IRequiresSessionState
     {
         public bool IsReusable { get { return true; } }
@@ -24,7 +24,10 @@ namespace Welririx.UI.Web
         {
             string sMoniker = p_objContext.Request.QueryString["moniker"] ?? "";
             VisualApplet objApplet = VisualApplet.Create(sMoniker, null);
-            Result result = objApplet == null ? new Result(this, 9020, ResultSeverity.Error, "No applet " + sMoniker) : objApplet.StartView(null);
+            // An applet shown with a record (an info viewer) gets its key from the query string.
+            string sKey = p_objContext.Request.QueryString["key"];
+            Result result = objApplet == null ? new Result(this, 9020, ResultSeverity.Error, "No applet " + sMoniker)
+                : objApplet.StartView(sKey == null ? null : new object[] { sKey });
             if (objApplet != null && objApplet.Redirect != null)
             {
                 string sRedirect = objApplet.Redirect;
@@ -88,6 +91,14 @@ namespace Welririx.UI.Web
                 Control objView = LoadControl(Applet.ViewUrl.StartsWith("/") || Applet.ViewUrl.StartsWith("~") ? Applet.ViewUrl : "~/" + Applet.ViewUrl);
                 objView.ID = "View";
                 m_objForm.Controls.Add(objView);
+            }
+            if (Applet is ContainedVisualApplet)
+            {
+                // The host's buttons below an embedded view: Save (OnValidate, then back to the host with the condition) and Cancel.
+                Welririx.UI.Web.Controls.NavigationBar objBar = new Welririx.UI.Web.Controls.NavigationBar { ID = "NavBar" };
+                objBar.Controls.Add(new Welririx.UI.Web.Controls.Button { ID = "nbSave", Text = "Save", Action = "Save" });
+                objBar.Controls.Add(new Welririx.UI.Web.Controls.Button { ID = "nbCancel", Text = "Cancel", Action = "Close" });
+                m_objForm.Controls.Add(objBar);
             }
             if (Applet is SearchApplet)
             {

@@ -50,9 +50,10 @@ namespace Welririx.UI.Web.Controls
             return Add(() => new GroupArea { ID = p_sId, CssClass = "wrx-template", Visible = p_bVisible }, (byte)p_eAlign);
         }
 
-        public Result AddTextTemplate(string p_sId, string p_sTemplate, int p_iWidth, bool p_bVisible)
+        /// <summary>Adds a template below the previous control; its flag does not hide it (the route lines pass false and are shown).</summary>
+        public Result AddTextTemplate(string p_sId, string p_sTemplate, int p_iWidth, bool p_bFlag)
         {
-            return AddTextTemplate(p_sId, p_sTemplate, p_iWidth, ControlAlignment.Vertical, p_bVisible);
+            return AddTextTemplate(p_sId, p_sTemplate, p_iWidth, ControlAlignment.Vertical, true);
         }
 
         /// <summary>Adds a text; with a handler name it is a link that raises the handler.</summary>
@@ -87,11 +88,18 @@ namespace Welririx.UI.Web.Controls
             string sRootId = m_sRootId;
             string sParentId = m_sParentId;
             Action<Page> objBuild = p => Place(p.FindById(sParentId ?? sRootId), p_objCreate(), p_bAlign);
-            Place(m_objParent, p_objCreate(), p_bAlign);
+            Control objControl = p_objCreate();
+            Place(m_objParent, objControl, p_bAlign);
             Page objPage = m_objRoot.Page as Page;
             if (objPage != null && objPage.Applet != null)
             {
                 objPage.Applet.Rebuilders.Add(objBuild);
+                // A bound control added with a value puts it in its component, so that it shows it.
+                FieldControl objField = objControl as FieldControl;
+                if (objField != null && objField.Value != null)
+                {
+                    objField.WriteBinding(objPage.Applet.CompList);
+                }
             }
             return Result.Success;
         }

@@ -510,6 +510,18 @@ namespace Welririx.UI.Web
         /// <summary>Checks the embedded view's input before the host saves.</summary>
         public virtual Result OnValidate() { return Result.Success; }
 
+        /// <summary>The host's Save: checks the input with OnValidate; on success closes, handing the task's condition back to the host.</summary>
+        public override Result DefaultSaveRule()
+        {
+            Result result = OnValidate();
+            if (result.IsSuccess)
+            {
+                ICalendarBasedTaskApplet objTask = this as ICalendarBasedTaskApplet;
+                result += Close(new object[] { objTask == null ? NullDefault.StringDefault : objTask.TaskConfig });
+            }
+            return result;
+        }
+
         /// <summary>Keeps the task's key, condition and date settings, then shows the view.</summary>
         public Result InitViewEx(object p_objKey, string p_sId, string p_sConfig, int p_iTaskKey, object p_objRunDate, bool p_bShowDateFields, bool p_bRequireDateFields)
         {
