@@ -17,7 +17,7 @@ namespace Welririx.MeterManagement.Water
 				protected Welririx.UI.Web.Controls.SearchGridLayout sglReadingExportSearch;
 
 				protected Welririx.UI.Web.Controls.GroupArea gaReadingexportLookUpOptions;
-				protected Welririx.UI.Web.Controls.DropDownBox ddbExportType;
+				protected Welririx.UI.Web.Controls.DropDownBox ddScheduleType;
 		    protected Welririx.UI.Web.Controls.EditBox ebCycle;
 		    protected Welririx.UI.Web.Controls.EditBox ebRouteID;
 		    protected Welririx.UI.Web.Controls.DropDownBox ddbStatus;
@@ -29,14 +29,14 @@ namespace Welririx.MeterManagement.Water
 				/// or days ahead.
 				/// </summary>
 				protected Welririx.UI.Web.Controls.RadioButton rdoEquals;
-				protected Welririx.UI.Web.Controls.RadioButton rdoExportDateBetween;
+				protected Welririx.UI.Web.Controls.RadioButton rdoScheduleDateBetween;
 				protected Welririx.UI.Web.Controls.RadioButton rdoDaysAhead;
 				/// <summary>
 				/// The date range uses the From and To edit boxes below.
 				/// </summary>
-				protected Welririx.UI.Web.Controls.SearchRange srExportDate;
-				protected Welririx.UI.Web.Controls.EditBox srebExportDateFrom;
-				protected Welririx.UI.Web.Controls.EditBox srebExportDateTo;
+				protected Welririx.UI.Web.Controls.SearchRange srScheduleDate;
+				protected Welririx.UI.Web.Controls.EditBox ebScheduleDateFrom;
+				protected Welririx.UI.Web.Controls.EditBox ebScheduleDateTo;
 
 		    protected Welririx.UI.Web.Controls.GroupArea gaReadingExportSearchResults;
 				protected Welririx.UI.Web.Controls.Grid gdReadingExportSearchResult;

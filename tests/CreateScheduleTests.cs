@@ -7,24 +7,6 @@ namespace Welririx.MeterManagement.Water.Tests
 {
     public class CreateScheduleTests
     {
-        /// <summary>The screen on its Routes tab, with the setup and routes in a known state.</summary>
-        private static SiteClient OpenRoutesTab(bool p_bAllowOutstanding)
-        {
-            StoredSetup(p_bAllowOutstanding);
-            ResetRoutes();
-            SiteClient objSite = new SiteClient();
-            objSite.Get(m_CREATESCHEDULE);
-            objSite.Raise("tpCycleMeterExport", "__Tab", "tabRoutes");
-            return objSite;
-        }
-
-        /// <summary>Adds the routes through the popup.</summary>
-        private static void AddRoutes(SiteClient p_objSite, params string[] p_arRouteIds)
-        {
-            p_objSite.Raise("grdRoute", "OnAddReadingExportRoute");
-            p_objSite.Raise("btnSelect", "OnSelect", "", Values("gridRoute$sel", string.Join("\n", System.Array.ConvertAll(p_arRouteIds, r => RouteKey(r).ToString()))));
-        }
-
         [Fact]
         public void OpenNeedsAStoredSetupAndShowsItsOptions()
         {
@@ -45,7 +27,7 @@ namespace Welririx.MeterManagement.Water.Tests
         [Fact]
         public void RoutePopupSearchesAndReturnsSeveralRoutes()
         {
-            SiteClient objSite = OpenRoutesTab(true);
+            SiteClient objSite = OpenCreateScheduleRoutes(true);
             objSite.Raise("grdRoute", "OnAddReadingExportRoute");
             Assert.Contains(">R0202<", objSite.Html);
 
@@ -62,8 +44,8 @@ namespace Welririx.MeterManagement.Water.Tests
         [Fact]
         public void PopupHidesOutstandingRoutesUnlessAllowedAndRoutesInTheGrid()
         {
-            SiteClient objSite = OpenRoutesTab(false);
-            AddRoutes(objSite, "R0101");
+            SiteClient objSite = OpenCreateScheduleRoutes(false);
+            AddRoutes(objSite, "grdRoute", "R0101");
 
             objSite.Raise("grdRoute", "OnAddReadingExportRoute");
 
@@ -75,8 +57,8 @@ namespace Welririx.MeterManagement.Water.Tests
         [Fact]
         public void RoutesAreAddedDeletedAndEditedOnTheRoute()
         {
-            SiteClient objSite = OpenRoutesTab(true);
-            AddRoutes(objSite, "R0101", "R0301");
+            SiteClient objSite = OpenCreateScheduleRoutes(true);
+            AddRoutes(objSite, "grdRoute", "R0101", "R0301");
             int iDeleted = RouteKey("R0301"), iEdited = RouteKey("R0101");
 
             objSite.Raise("grdRoute", "OnDeleteRoute", "delete:" + iDeleted);
@@ -93,9 +75,9 @@ namespace Welririx.MeterManagement.Water.Tests
         [Fact]
         public void EditingAScheduledRouteAsksBeforeItIsOverwritten()
         {
-            SiteClient objSite = OpenRoutesTab(true);
+            SiteClient objSite = OpenCreateScheduleRoutes(true);
             Database.Query("UPDATE metermanagement_water.route SET isscheduledforexport = 'Y' WHERE routeid = 'R0102'");
-            AddRoutes(objSite, "R0102");
+            AddRoutes(objSite, "grdRoute", "R0102");
             int iRoute = RouteKey("R0102");
             string sInterval = "grdRoute$cell$" + iRoute + "$gcTimeInterval";
 
@@ -110,8 +92,8 @@ namespace Welririx.MeterManagement.Water.Tests
         [Fact]
         public void ABadIntervalOrPastDateIsRefusedWithItsMessage()
         {
-            SiteClient objSite = OpenRoutesTab(true);
-            AddRoutes(objSite, "R0101");
+            SiteClient objSite = OpenCreateScheduleRoutes(true);
+            AddRoutes(objSite, "grdRoute", "R0101");
             int iRoute = RouteKey("R0101");
 
             objSite.Raise("grdRoute", "OnUpdateRoute", "update:" + iRoute, Values("grdRoute$cell$" + iRoute + "$gcTimeInterval", "0"));
@@ -130,13 +112,13 @@ namespace Welririx.MeterManagement.Water.Tests
         [Fact]
         public void SaveNeedsRoutesThenStoresTheScheduleItsRoutesAndItsTask()
         {
-            SiteClient objSite = OpenRoutesTab(true);
+            SiteClient objSite = OpenCreateScheduleRoutes(true);
             int iBefore = NewestSchedule();
             objSite.Raise("nbSave", "__Save");
             Assert.Contains("Add at least one route to the schedule.", objSite.Html);
             Assert.Equal(iBefore, NewestSchedule());
 
-            AddRoutes(objSite, "R0101", "R0201");
+            AddRoutes(objSite, "grdRoute", "R0101", "R0201");
             objSite.Raise("nbSave", "__Save");
 
             Assert.Contains("The meter reading export schedule has been created.", objSite.Html);
@@ -152,9 +134,9 @@ namespace Welririx.MeterManagement.Water.Tests
         [Fact]
         public void SaveAsksAboutScheduledAndOutstandingRoutes()
         {
-            SiteClient objSite = OpenRoutesTab(true);
+            SiteClient objSite = OpenCreateScheduleRoutes(true);
             Database.Query("UPDATE metermanagement_water.route SET isscheduledforexport = 'Y' WHERE routeid = 'R0102'");
-            AddRoutes(objSite, "R0102", "R0202");
+            AddRoutes(objSite, "grdRoute", "R0102", "R0202");
             int iBefore = NewestSchedule();
 
             objSite.Raise("nbSave", "__Save");
@@ -171,9 +153,9 @@ namespace Welririx.MeterManagement.Water.Tests
         [Fact]
         public void SaveNamesTheRouteWhoseExportDateIsPast()
         {
-            SiteClient objSite = OpenRoutesTab(true);
+            SiteClient objSite = OpenCreateScheduleRoutes(true);
             Database.Query("UPDATE metermanagement_water.route SET nextscheduleddatetime = CURRENT_DATE + 1 WHERE routeid = 'R0301'");
-            AddRoutes(objSite, "R0101", "R0301");
+            AddRoutes(objSite, "grdRoute", "R0101", "R0301");
             int iBefore = NewestSchedule();
 
             objSite.Raise("nbSave", "__Save");

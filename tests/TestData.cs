@@ -40,5 +40,32 @@ namespace Welririx.MeterManagement.Water.Tests
         {
             return (int)Database.Scalar("SELECT routekey FROM metermanagement_water.route WHERE routeid = @id", "@id", p_sRouteId);
         }
+
+        /// <summary>The Create Schedule screen on its Routes tab, with the setup and routes in a known state.</summary>
+        public static SiteClient OpenCreateScheduleRoutes(bool p_bAllowOutstanding, string p_sFolder = "/tmp")
+        {
+            StoredSetup(p_bAllowOutstanding, p_sFolder);
+            ResetRoutes();
+            SiteClient objSite = new SiteClient();
+            objSite.Get(m_CREATESCHEDULE);
+            objSite.Raise("tpCycleMeterExport", "__Tab", "tabRoutes");
+            return objSite;
+        }
+
+        /// <summary>Adds the routes through the route popup of the screen shown.</summary>
+        public static void AddRoutes(SiteClient p_objSite, string p_sGrid, params string[] p_arRouteIds)
+        {
+            p_objSite.Raise(p_sGrid, "OnAddReadingExportRoute");
+            p_objSite.Raise("btnSelect", "OnSelect", "", Values("gridRoute$sel", string.Join("\n", System.Array.ConvertAll(p_arRouteIds, r => RouteKey(r).ToString()))));
+        }
+
+        /// <summary>Creates an export schedule of the routes on the Create Schedule screen; its key.</summary>
+        public static int CreateSchedule(bool p_bAllowOutstanding, string p_sFolder, params string[] p_arRouteIds)
+        {
+            SiteClient objSite = OpenCreateScheduleRoutes(p_bAllowOutstanding, p_sFolder);
+            AddRoutes(objSite, "grdRoute", p_arRouteIds);
+            objSite.Raise("nbSave", "__Save");
+            return (int)Database.Scalar("SELECT max(readingexportschedulekey) FROM metermanagement_water.readingexportschedule");
+        }
     }
 }

@@ -122,5 +122,13 @@ CREATE TABLE IF NOT EXISTS metermanagement_water.readingimportactivity (
     status int NOT NULL,
     rerunflag char(1) NOT NULL DEFAULT 'N',
     startdatetime timestamp);
+CREATE TABLE IF NOT EXISTS metermanagement_water.readingimportroutedetail (
+    readingimportroutedetailkey int PRIMARY KEY DEFAULT nextval('metermanagement_water.readingimport_seq'),
+    readingimportactivitykey int NOT NULL REFERENCES metermanagement_water.readingimportactivity ON DELETE CASCADE,
+    readingimportroutekey int NOT NULL REFERENCES metermanagement_water.readingimportroute ON DELETE CASCADE,
+    importfilename varchar(260),
+    status int NOT NULL,
+    hasimportexception char(1) NOT NULL DEFAULT 'N');
+-- The import setup of the entire database; it allows self imports (routes that were not exported).
 INSERT INTO metermanagement_water.readingimportsetup (readingimportsetupkey, importtype, isrejectnonexportedroute)
-    VALUES (2, 1, 'Y') ON CONFLICT DO NOTHING;
+    VALUES (2, 1, 'N') ON CONFLICT DO NOTHING;

@@ -482,7 +482,11 @@ namespace Welririx.UI.Web.Controls
     /// <summary>A from/to pair of edit boxes; Items[0] is From and Items[1] is To.</summary>
     public class SearchRange : GroupArea
     {
-        public IList Items { get { return Controls.OfType<EditBox>().ToList(); } }
+        /// <summary>The From and To boxes, read as text boxes holding their texts.</summary>
+        public IList Items { get { return Controls.OfType<EditBox>().Select(b => new TextBox { ID = b.ID, Text = b.Text }).ToList(); } }
+
+        /// <summary>A search range's value is the range itself (its boxes hold the texts).</summary>
+        public override object CurrentValue { get { return this; } }
     }
     #endregion
 }
