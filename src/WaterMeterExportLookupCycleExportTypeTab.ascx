@@ -10,6 +10,6 @@
     <wrx:GridColumn ID="gcStatus" runat="server" Title="Status of Last Run" Bind="LatestReadingExportActivity.Status" />
     <wrx:GridColumn ID="gcFileName" runat="server" Title="File Name" Bind="LatestReadingExportActivity.FileName" />
     <wrx:GridColumn ID="gcTemplate" runat="server" Title="Template" Bind="ExportTemplateFile" />
-    <wrx:GridColumn ID="gcImportDate" runat="server" Title="Import Schedule" Bind="LinkedReadingImportSchedule.ReadingImportScheduleKey" Method="OnClickOpenWaterMeterImportInfoviewer" />
+    <wrx:GridColumn ID="gcImportDate" runat="server" Title="Import Date" Bind="LinkedReadingImportSchedule.Schedule.TimeSchedule.StartingDate" MethodArgBind="LinkedReadingImportSchedule.ReadingImportScheduleKey" Method="OnClickOpenWaterMeterImportInfoviewer" />
   </wrx:Grid>
 </wrx:GroupArea>

@@ -57,7 +57,7 @@ namespace Welririx.UI.Web.Controls
 
         internal virtual ControlState SaveState()
         {
-            return new ControlState { Value = Value, Enabled = Enabled, Required = Required };
+            return new ControlState { Value = Value, Enabled = Enabled, Required = Required, Visible = Visible };
         }
 
         internal virtual void RestoreState(ControlState p_objState)
@@ -65,6 +65,7 @@ namespace Welririx.UI.Web.Controls
             Value = p_objState.Value;
             Enabled = p_objState.Enabled ?? Enabled;
             Required = p_objState.Required ?? Required;
+            Visible = p_objState.Visible ?? Visible;
         }
 
         internal virtual void ReadBinding(ComponentList p_objList)

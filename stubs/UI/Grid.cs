@@ -40,6 +40,8 @@ namespace Welririx.UI.Web.Controls
         public string EnumType { get; set; }
         /// <summary>A handler that a click on the cell raises with the cell's value.</summary>
         public string Method { get; set; }
+        /// <summary>Path of the value that a click passes to Method, when it is not the shown one.</summary>
+        public string MethodArgBind { get; set; }
         public string ToolTip { get; set; }
         public Unit Width { get; set; }
         public EditBox.TextFormats Format { get; set; }
@@ -65,7 +67,15 @@ namespace Welririx.UI.Web.Controls
 
         internal GridColumnCollection(Grid p_objGrid) { m_objGrid = p_objGrid; }
 
-        public void Add(GridColumn p_objColumn) { m_objGrid.Controls.Add(p_objColumn); }
+        /// <summary>Adds a column; one added at run time is added again on the later requests.</summary>
+        public void Add(GridColumn p_objColumn)
+        {
+            m_objGrid.Controls.Add(p_objColumn);
+            if (!m_objGrid.State.AddedColumns.Contains(p_objColumn))
+            {
+                m_objGrid.State.AddedColumns.Add(p_objColumn);
+            }
+        }
 
         public GridColumn this[string p_sId] { get { return m_objGrid.AllColumns.FirstOrDefault(c => c.ID == p_sId); } }
 
@@ -116,7 +126,14 @@ namespace Welririx.UI.Web.Controls
 
         internal override ControlState SaveState() { return new ControlState { Value = State, Enabled = Enabled }; }
 
-        internal override void RestoreState(ControlState p_objState) { Value = p_objState.Value; }
+        internal override void RestoreState(ControlState p_objState)
+        {
+            Value = p_objState.Value;
+            foreach (GridColumn objColumn in State.AddedColumns.Where(c => !Controls.OfType<GridColumn>().Any(g => g.ID == c.ID)))
+            {
+                Controls.Add(objColumn);
+            }
+        }
 
         internal override void ReadBinding(ComponentList p_objList)
         {
@@ -218,7 +235,7 @@ namespace Welririx.UI.Web.Controls
                         foreach (object[] arCells in objState.SubRows[sKey])
                         {
                             p_objWriter.Write("<tr class=\"wrx-subrow\"><td></td><td colspan=\"" + (arColumns.Count + 1) + "\">"
-                                + string.Join(" &middot; ", objSub.Columns.Select((c, i) => Encode(c.Title) + ": " + Encode(arCells[i]))) + "</td></tr>");
+                                + string.Join(" &middot; ", objSub.Columns.Select((c, i) => c.HideAlways ? null : Encode(c.Title) + ": " + Encode(arCells[i])).Where(t => t != null)) + "</td></tr>");
                         }
                     }
                 }
@@ -242,7 +259,8 @@ namespace Welririx.UI.Web.Controls
                 return "<input type=\"text\" name=\"" + sName + "\" value=\"" + Encode(sText) + "\"" + sChange + DisabledAttribute + " />";
             }
             return string.IsNullOrEmpty(p_objColumn.Method) ? Encode(sText)
-                : "<a href=\"#\" class=\"wrx-link\" onclick=\"" + Raise(p_objColumn.Method, sText) + ";return false;\">" + Encode(sText) + "</a>";
+                : "<a href=\"#\" class=\"wrx-link\" onclick=\"" + Raise(p_objColumn.Method, p_objRow.Row.Table.Columns.Contains(p_objColumn.Key + "$arg")
+                    ? Converter.CastToString(p_objRow[p_objColumn.Key + "$arg"]) : sText) + ";return false;\">" + Encode(sText.Length == 0 ? "-" : sText) + "</a>";
         }
     }
 
@@ -255,6 +273,7 @@ namespace Welririx.UI.Web.Controls
         private bool m_bGiven;
 
         internal List<string> SelectedKeys = new List<string>();
+        internal List<GridColumn> AddedColumns = new List<GridColumn>();
         internal Dictionary<string, List<object[]>> SubRows = new Dictionary<string, List<object[]>>();
 
         /// <summary>Every column, hidden ones too.</summary>
@@ -349,6 +368,10 @@ namespace Welririx.UI.Web.Controls
             foreach (GridColumn objColumn in arColumns)
             {
                 objTable.Columns.Add(objColumn.ID, typeof(object));
+                if (!string.IsNullOrEmpty(objColumn.MethodArgBind))
+                {
+                    objTable.Columns.Add(objColumn.ID + "$arg", typeof(object));
+                }
             }
             GridSubColumnBind objSub = Grid.Controls.OfType<GridSubColumnBind>().FirstOrDefault();
             SubRows.Clear();
@@ -359,6 +382,10 @@ namespace Welririx.UI.Web.Controls
                 {
                     object objValue = string.IsNullOrEmpty(objColumn.Bind) ? null : Binder.GetPath(objItem, objColumn.Bind);
                     objRow[objColumn.ID] = objValue is DateTime && (DateTime)objValue == NullDefault.DateTimeDefault ? null : objValue ?? DBNull.Value;
+                    if (!string.IsNullOrEmpty(objColumn.MethodArgBind))
+                    {
+                        objRow[objColumn.ID + "$arg"] = Binder.GetPath(objItem, objColumn.MethodArgBind) ?? DBNull.Value;
+                    }
                 }
                 objTable.Rows.Add(objRow);
                 if (objSub != null)

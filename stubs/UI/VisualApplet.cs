@@ -43,6 +43,7 @@ namespace Welririx.UI.Web
         public object Value;
         public bool? Enabled;
         public bool? Required;
+        public bool? Visible;
         public List<DropDownItem> Items;
     }
 
