@@ -2,7 +2,6 @@
 using System;
 using System.Data;
 using System.IO;
-using System.Threading;
 using Xunit;
 using static Welririx.MeterManagement.Water.Tests.TestData;
 
@@ -17,24 +16,6 @@ namespace Welririx.MeterManagement.Water.Tests
             SiteClient objSite = new SiteClient();
             objSite.Get(m_INFOVIEWER + p_iSchedule);
             return objSite;
-        }
-
-        /// <summary>Makes the schedule's run due now and waits until the site's runner has recorded it.</summary>
-        private static DataRow RunNow(int p_iSchedule, int p_iRuns)
-        {
-            Database.Query("UPDATE batchprocessing.schedule SET startingdate = now() - interval '1 minute' WHERE schedulekey = "
-                + "(SELECT schedulekey FROM metermanagement_water.readingexportschedule WHERE readingexportschedulekey = @key)", "@key", p_iSchedule);
-            for (int i = 0; i < 60; i++)
-            {
-                DataTable dtActivities = Database.Query("SELECT * FROM metermanagement_water.readingexportactivity WHERE readingexportschedulekey = @key "
-                    + "AND stopdatetime IS NOT NULL ORDER BY readingexportactivitykey", "@key", p_iSchedule);
-                if (dtActivities.Rows.Count >= p_iRuns)
-                {
-                    return dtActivities.Rows[dtActivities.Rows.Count - 1];
-                }
-                Thread.Sleep(500);
-            }
-            throw new TimeoutException("The runner did not run schedule " + p_iSchedule);
         }
 
         private static string Folder()

@@ -1,5 +1,8 @@
-// Shared data steps of the tests: form values, a stored setup, the seeded routes in a known state.
+// Shared data steps of the tests: form values, a stored setup, the seeded routes in a known state, runs by the site's runner.
+using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Threading;
 
 namespace Welririx.MeterManagement.Water.Tests
 {
@@ -66,6 +69,30 @@ namespace Welririx.MeterManagement.Water.Tests
             AddRoutes(objSite, "grdRoute", p_arRouteIds);
             objSite.Raise("nbSave", "__Save");
             return (int)Database.Scalar("SELECT max(readingexportschedulekey) FROM metermanagement_water.readingexportschedule");
+        }
+
+        /// <summary>Makes the schedule's run due now and waits until the site's runner has recorded it.</summary>
+        public static DataRow RunNow(int p_iSchedule, int p_iRuns)
+        {
+            Database.Query("UPDATE batchprocessing.schedule SET startingdate = now() - interval '1 minute' WHERE schedulekey = "
+                + "(SELECT schedulekey FROM metermanagement_water.readingexportschedule WHERE readingexportschedulekey = @key)", "@key", p_iSchedule);
+            return WaitForRuns(p_iSchedule, p_iRuns);
+        }
+
+        /// <summary>Waits until the site's runner has recorded that many finished runs of the schedule; the latest.</summary>
+        public static DataRow WaitForRuns(int p_iSchedule, int p_iRuns)
+        {
+            for (int i = 0; i < 60; i++)
+            {
+                DataTable dtActivities = Database.Query("SELECT * FROM metermanagement_water.readingexportactivity WHERE readingexportschedulekey = @key "
+                    + "AND stopdatetime IS NOT NULL ORDER BY readingexportactivitykey", "@key", p_iSchedule);
+                if (dtActivities.Rows.Count >= p_iRuns)
+                {
+                    return dtActivities.Rows[dtActivities.Rows.Count - 1];
+                }
+                Thread.Sleep(500);
+            }
+            throw new TimeoutException("The runner did not run schedule " + p_iSchedule);
         }
     }
 }

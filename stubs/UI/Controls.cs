@@ -57,7 +57,7 @@ namespace Welririx.UI.Web.Controls
 
         internal virtual ControlState SaveState()
         {
-            return new ControlState { Value = Value, Enabled = Enabled, Required = Required, Visible = Visible };
+            return new ControlState { Value = Value, Enabled = Enabled, Required = Required, Visible = Visible, LabelText = LabelText };
         }
 
         internal virtual void RestoreState(ControlState p_objState)
@@ -66,6 +66,7 @@ namespace Welririx.UI.Web.Controls
             Enabled = p_objState.Enabled ?? Enabled;
             Required = p_objState.Required ?? Required;
             Visible = p_objState.Visible ?? Visible;
+            LabelText = p_objState.LabelText ?? LabelText;
         }
 
         internal virtual void ReadBinding(ComponentList p_objList)

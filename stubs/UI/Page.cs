@@ -326,14 +326,15 @@ namespace Welririx.UI.Web.Controls
             objContainer.Controls.Add(objView);
             if (m_bRestored)
             {
-                RestoreStates(objView);
+                RestoreStates(objView, true);
             }
             return Result.Success;
         }
 
-        private void RestoreStates(Control p_objRoot)
+        /// <summary>Gives the controls their kept states; labels and buttons of a view loaded by the event keep their markup (the applet sets them anew).</summary>
+        private void RestoreStates(Control p_objRoot, bool p_bLoadedNow = false)
         {
-            foreach (FieldControl objControl in Fields(p_objRoot))
+            foreach (FieldControl objControl in Fields(p_objRoot).Where(c => !p_bLoadedNow || !(c is Label || c is Button)))
             {
                 ControlState objState;
                 if (Applet.ControlStates.TryGetValue(objControl.UniqueID, out objState))

@@ -44,6 +44,7 @@ namespace Welririx.UI.Web
         public bool? Enabled;
         public bool? Required;
         public bool? Visible;
+        public string LabelText;
         public List<DropDownItem> Items;
     }
 
@@ -294,9 +295,17 @@ namespace Welririx.UI.Web
         public Result FillTab(string p_sTabPane, string p_sTabPage, string p_sAscx)
         {
             string sPane = p_sTabPane.Split('$').Last();
-            Views.RemoveAll(v => v.ContainerId == sPane && v.TabPageId == p_sTabPage && v.AscxPath != null);
             ViewEntry objEntry = new ViewEntry { ContainerId = sPane, TabPageId = p_sTabPage, AscxPath = p_sAscx };
-            Views.Add(objEntry);
+            int iAt = Views.FindIndex(v => v.ContainerId == sPane && v.TabPageId == p_sTabPage && v.AscxPath != null);
+            // A refilled tab keeps its place, before the views recorded inside it.
+            if (iAt < 0)
+            {
+                Views.Add(objEntry);
+            }
+            else
+            {
+                Views[iAt] = objEntry;
+            }
             return Page == null ? Result.Success : Page.LoadView(objEntry);
         }
 
@@ -500,7 +509,7 @@ namespace Welririx.UI.Web
         /// <summary>The failure text to show for a result, or null for a success.</summary>
         internal static string ShowFailure(Result p_objResult)
         {
-            return p_objResult == null || p_objResult.IsSuccess ? null : p_objResult.Messages;
+            return p_objResult == null || p_objResult.IsSuccess || p_objResult.Messages.Trim().Length == 0 ? null : p_objResult.Messages;
         }
         #endregion
     }
