@@ -305,10 +305,6 @@ namespace Welririx.UI.Web.Controls
                 {
                     return new Result(this, 9011, ResultSeverity.Error, "Tab page " + p_objEntry.TabPageId + " not found");
                 }
-                if (p_bNow)
-                {
-                    objPane.Current = objPage;
-                }
                 objContainer = objPage;
             }
             if (p_objEntry.AscxPath == null)

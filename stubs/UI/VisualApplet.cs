@@ -291,7 +291,7 @@ namespace Welririx.UI.Web
             return Page == null ? Result.Success : Page.LoadView(objEntry);
         }
 
-        /// <summary>Loads the user control into a tab page of the tab pane and makes it current.</summary>
+        /// <summary>Loads the user control into a tab page of the tab pane (the current page stays as it is).</summary>
         public Result FillTab(string p_sTabPane, string p_sTabPage, string p_sAscx)
         {
             string sPane = p_sTabPane.Split('$').Last();
