@@ -113,6 +113,6 @@ namespace Welririx.UI.Web.Events
     {
         public enum MessageBoxType { OK, YesNo, Question }
 
-        public enum MessageBoxButton { YesNo, No, Option1, Option2 }
+        public enum MessageBoxButton { YesNo, No, Option1 }
     }
 }

@@ -90,7 +90,6 @@ namespace Welririx.UI.Web
         public VisualContext VContext { get; internal set; } = new VisualContext();
         public string ViewUrl { get; private set; }
         public string ViewTitle { get; private set; }
-        public int WindowWidth { get; private set; }
 
         /// <summary>The page showing this applet during the current request.</summary>
         public Welririx.UI.Web.Controls.Page Page { get; internal set; }
@@ -256,7 +255,6 @@ namespace Welririx.UI.Web
 
         public Result OpenWindow(string p_sUrl, int p_iWidth, int p_iHeight)
         {
-            WindowWidth = p_iWidth;
             return SetViewPage(p_sUrl);
         }
 
