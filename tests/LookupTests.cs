@@ -366,6 +366,7 @@ namespace Welririx.MeterManagement.Water.Tests
         [Fact]
         public void ARowOpensTheExportInfoviewer()
         {
+            StoredSetup(false);
             int iSchedule = ExportSchedule(new[] { m_iRouteA }, p_eStatus: ReadingExportStatus.Completed, p_sFile: "a.csv");
             SiteClient objSite = OpenLookup();
             Search(objSite, "ebCycle", m_sCycle);

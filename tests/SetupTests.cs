@@ -23,12 +23,14 @@ namespace Welririx.MeterManagement.Water.Tests
             return Database.Query("SELECT * FROM metermanagement_water.readingexportsetup");
         }
 
-        /// <summary>Saves a setup with good values and opens the screen again on it.</summary>
+        /// <summary>Saves a setup with good values and opens the screen again on it, with no exception code links (the seed links key 2).</summary>
         private static SiteClient SavedSetup()
         {
             SiteClient objSite = OpenNewSetup();
             objSite.Raise("nbSave", "__Save", "", Values("ebSenderCode", "SND01", "ebReceiverCode", "RCV01", "ebPriorNumberOfDays", "30",
                 "ddExportFileTemplate", "CSV", "ddSortByColumns", "MeterNumber", "ebExportDirectoryPath", "/tmp"));
+            Database.Query("DELETE FROM batchprocessing.userexception WHERE batchprocessexceptionkey IN (SELECT batchprocessexceptionkey FROM batchprocessing.batchprocessexception "
+                + "WHERE processkey = @setup); DELETE FROM batchprocessing.batchprocessexception WHERE processkey = @setup", "@setup", SetupKey());
             objSite.Get(m_SETUP);
             return objSite;
         }

@@ -80,6 +80,7 @@ namespace Welririx.MeterManagement.Water.Tests
         [Fact]
         public void ATaskOfAScheduleShowsItsLatestScheduleAndOpensItsInfoviewer()
         {
+            StoredSetup(false);
             int iTaskKey = Convert.ToInt32(Database.Scalar("INSERT INTO batchprocessing.task (taskname, tasktype, moniker) "
                 + "VALUES ('Water Meter Reading Export', 'MeterReadingExport', 'Welririx.MeterManagement.Water.ReadingExportSchedule') RETURNING taskkey"));
             int iScheduleKey = Convert.ToInt32(Database.Scalar("INSERT INTO batchprocessing.schedule (taskkey, serverkey) VALUES (@task, 2) RETURNING schedulekey", "@task", iTaskKey));
