@@ -217,13 +217,13 @@ namespace Welririx.MeterManagement.Water
                                     string sCycle = readingExportRoute.Route.ReadingCycle.Code;
 
                                     dynamicGUI.SetToDefaultParent();
-                                    // Route position and route ID are joined into the control ID,
-                                    // so every route gets its own ID within the schedule even if
-                                    // route IDs repeat.
-                                    rReturn = rReturn + dynamicGUI.AddTextTemplate(readingExportScheduleIt + "ttRoute" + iReadingExportRouteIt + iRouteKey, "{0}{1}", 500, false);
-                                    dynamicGUI.SetParent(readingExportScheduleIt + "ttRoute" + iReadingExportRouteIt + iRouteKey);
-                                    rReturn = rReturn + dynamicGUI.AddLabel(readingExportScheduleIt + "lblCycle" + iReadingExportRouteIt + iRouteKey + sCycle, "Cycle: " + sCycle, NullDefault.StringDefault, false, DynamicGUI.ControlAlignment.Vertical, false, 200, "", true);
-                                    rReturn = rReturn + dynamicGUI.AddLabel(readingExportScheduleIt + "lblRoute" + iReadingExportRouteIt + iRouteKey, "   Route: " + iRouteKey, NullDefault.StringDefault, false, DynamicGUI.ControlAlignment.Left, false, 200, "", true);
+                                    // Route position and route ID are joined into the control ID
+                                    // with "_" between them, so every route gets its own ID within
+                                    // the schedule even if route IDs repeat.
+                                    rReturn = rReturn + dynamicGUI.AddTextTemplate(readingExportScheduleIt + "ttRoute" + iReadingExportRouteIt + "_" + iRouteKey, "{0}{1}", 500, false);
+                                    dynamicGUI.SetParent(readingExportScheduleIt + "ttRoute" + iReadingExportRouteIt + "_" + iRouteKey);
+                                    rReturn = rReturn + dynamicGUI.AddLabel(readingExportScheduleIt + "lblCycle" + iReadingExportRouteIt + "_" + iRouteKey + sCycle, "Cycle: " + sCycle, NullDefault.StringDefault, false, DynamicGUI.ControlAlignment.Vertical, false, 200, "", true);
+                                    rReturn = rReturn + dynamicGUI.AddLabel(readingExportScheduleIt + "lblRoute" + iReadingExportRouteIt + "_" + iRouteKey, "   Route: " + iRouteKey, NullDefault.StringDefault, false, DynamicGUI.ControlAlignment.Left, false, 200, "", true);
                                 }
                             }
                         }

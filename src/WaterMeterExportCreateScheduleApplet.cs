@@ -1284,8 +1284,9 @@ namespace Welririx.MeterManagement.Water
                         {
                             // Results from every row are added together. A failed row leaves its
                             // old export date and does not stop the rows after it.
-                            result = result + GetExportDate(dtNextReadingDate, out dtExportDate);
-                            if (result.IsSuccess)
+                            Result objRowResult = GetExportDate(dtNextReadingDate, out dtExportDate);
+                            result = result + objRowResult;
+                            if (objRowResult.IsSuccess)
                             {
                                 drExportRow["gcExportDate"] = dtExportDate;
                             }
@@ -1293,8 +1294,8 @@ namespace Welririx.MeterManagement.Water
                     }
                     dtExportRoutes.AcceptChanges();
                 }
-                // The Refresh result replaces everything gathered in the loop above.
-                result = objExportRouteState.Refresh(true);
+                // The Refresh result is added to everything gathered in the loop above.
+                result = result + objExportRouteState.Refresh(true);
             }
             return result;
         }
@@ -1402,10 +1403,10 @@ namespace Welririx.MeterManagement.Water
 			Result result = Result.Success;
 			bool blnValidTimeIntervalUnit = true;
 
-			// Enum.Parse throws on a unit string that does not name a TimeUnit member, including
-			// the empty string. The caller gets an exception, not a false flag.
-			TimeUnit objTimeIntervalUnitEnum = (TimeUnit) System.Enum.Parse(typeof(TimeUnit),p_sTimeIntervalUnit);
-			if(objTimeIntervalUnitEnum.Equals(TimeUnit.None))
+			// A unit string that does not name a TimeUnit member, the empty string included, is
+			// as invalid as None.
+			TimeUnit objTimeIntervalUnitEnum;
+			if(!System.Enum.TryParse(p_sTimeIntervalUnit, out objTimeIntervalUnitEnum) || objTimeIntervalUnitEnum.Equals(TimeUnit.None))
 			{
 				blnValidTimeIntervalUnit = false;
 			}

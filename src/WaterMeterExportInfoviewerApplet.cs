@@ -663,11 +663,10 @@ namespace Welririx.MeterManagement.Water
                         if(objNewReadingExportSchedule != null)
                         {
                             objNewReadingExportSchedule.ReadingExportScheduleKey = objReadingExportSchedule.ReadingExportScheduleKey;
-                            objNewReadingExportSchedule.LoadByKey();
+                            returnResult += objNewReadingExportSchedule.LoadByKey();
 
-                            // LoadByKey's Result is not added to returnResult, so this test
-                            // reflects only the earlier validation and not whether the reload
-                            // found the row.
+                            // LoadByKey's Result is added to returnResult, so the copy is updated
+                            // only when the reload found the row.
                             if(returnResult.IsSuccess && !returnResult.IsNoDataFound)
                             {
                                 // A separately loaded copy of the schedule is flagged IsRerun and

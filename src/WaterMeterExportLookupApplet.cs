@@ -173,8 +173,8 @@ namespace Welririx.MeterManagement.Water {
 
 		public Result OnClickPopupRoutes() {
 			Result objResult = Result.Success;
-			// The current contents of the route box are passed to the popup as its argument.
-			string sCycle = Welririx.Core.Converter.CastToString( GetControlValueContaining(m_ROUTEIDEditBox) );
+			// The current contents of the cycle box are passed to the popup as its argument.
+			string sCycle = Welririx.Core.Converter.CastToString( GetControlValueContaining(m_READINGCYCLEEditBox) );
 			objResult += CallChildApplet(m_CYCLEMETEREXPORTROUTEPOPUPAPPLETMoniker, new EventDelegate(OnClosePopupRoutes), sCycle);
 			return objResult;
 		}
@@ -1112,7 +1112,7 @@ namespace Welririx.MeterManagement.Water {
                 );
 
             this.CreateChildGridColumns (p_gscbReadingImportRoutes, "gcHasImportException", "Import Has Exceptions", p_sPrefixBindString + ".LatestReadingImportRouteDetail.HasImportException", "Indicates whether few meters in this route did not qualify as a valid meter for the scheduled import."
-                                                                                , Welririx.Core.Converter.CastToInt(p_objGridColumnsWidth[5])
+                                                                                , Welririx.Core.Converter.CastToInt(p_objGridColumnsWidth[4])
                                                                                 , EditBox.TextFormats.Standard
                                                                                 , DataType.String
                                                                                 , false

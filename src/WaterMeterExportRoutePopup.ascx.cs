@@ -204,7 +204,7 @@ namespace Welririx.MeterManagement.Water
 										if (objExcludeOutStandingRoutes != null)
 										{
 												alExcludeOutStandingRoutes = objExcludeOutStandingRoutes as ArrayList;
-												// An empty exclusion list is treated as no list, so
+												// An empty exemption list is treated as no list, so
 												// a plain "not outstanding" filter is used.
 												if (alExcludeOutStandingRoutes.Count == NullDefault.IntDefault)
 												{
@@ -214,18 +214,17 @@ namespace Welririx.MeterManagement.Water
 
 
 										// With outstanding routes disallowed, a route passes if it
-										// is not out for activity, or, when an exclusion list
-										// exists, if its key is not in that list. For example,
-										// with keys 5 and 9 in the list, an outstanding route 5 is
-										// still dropped, while a route that is not outstanding
-										// always passes.
+										// is not out for activity, or, when an exemption list
+										// exists, if its key is in that list. For example,
+										// with keys 5 and 9 in the list, an outstanding route 5
+										// still passes, while an outstanding route 7 is dropped.
 										if (!bAllowOutStanding)
 										{
 												if (alExcludeOutStandingRoutes != null)
 												{
 														DBOperativeCollection nestedFilter = new DBOperativeCollection ();
 														nestedFilter.Add (new IDOperativeByCommonID("MeterManagement.Water", "Route.IsOutForActivity", ComparisonOperator.NotEquals, "Y"));
-														nestedFilter.Add (new IDOperativeByCommonID("MeterManagement.Water", "Route.RouteKey", ComparisonOperator.DoesNotContain, alExcludeOutStandingRoutes));
+														nestedFilter.Add (new IDOperativeByCommonID("MeterManagement.Water", "Route.RouteKey", ComparisonOperator.IN, alExcludeOutStandingRoutes));
 
 														// The nested pair is joined with Or inside the
 														// group, and the group is joined to the other

@@ -102,6 +102,12 @@ namespace Welririx.MeterManagement.Water.Tests
             objSite.Raise("grdRoute", "OnUpdateRoute", "update:" + iRoute, Values("grdRoute$cell$" + iRoute + "$gcNextReadingDate", "01/02/2020"));
             Assert.Contains("has an export date in the past.", objSite.Html);
             Assert.Equal(1, Database.Scalar("SELECT timeinterval FROM metermanagement_water.route WHERE routekey = @key", "@key", iRoute));
+
+            objSite.Raise("chkDisableAutoScheduling", "OnChangeDisableAutoScheduling", "", Values("chkDisableAutoScheduling", "on"));
+            AddRoutes(objSite, "grdRoute", "R0102");
+            int iNoUnit = RouteKey("R0102");
+            objSite.Raise("grdRoute", "OnUpdateRoute", "update:" + iNoUnit, Values("grdRoute$cell$" + iNoUnit + "$gcNextReadingDate", System.DateTime.Today.AddDays(60).ToString("MM/dd/yyyy")));
+            Assert.Contains("has a time interval unit that is not known.", objSite.Html);
         }
 
         private static int NewestSchedule()

@@ -62,12 +62,27 @@ namespace Welririx.MeterManagement.Water.Tests
             Assert.Contains("Add at least one route to the schedule.", objSite.Html);
 
             Database.Query("UPDATE metermanagement_water.route SET isscheduledforexport = 'Y' WHERE routeid = 'R0102'");
-            AddRoutes(objSite, "grdRoute", "R0102", "R0202");
+            // R0101 went out for activity while on this schedule: the popup offers it again, other outstanding routes stay hidden.
+            Database.Query("UPDATE metermanagement_water.route SET isoutforactivity = 'Y' WHERE routeid = 'R0101'");
+            objSite.Raise("grdRoute", "OnAddReadingExportRoute");
+            Assert.Contains(">R0101<", objSite.Html);
+            Assert.DoesNotContain(">R0202<", objSite.Html);
+            objSite.Raise("btnSelect", "OnSelect", "", Values("gridRoute$sel", RouteKey("R0102") + "\n" + RouteKey("R0101")));
             objSite.Raise("btnScheduleRun", "OnScheduleRun");
             Assert.Contains("( R0102 ) Already scheduled for export. Overwrite the schedule?", objSite.Html);
             objSite.Raise("", "__MessageBox", "Yes");
+            Assert.Equal(2L, Database.Scalar("SELECT count(*) FROM metermanagement_water.readingexportroute WHERE readingexportschedulekey = @key", "@key", iSchedule));
 
-            Assert.Contains("( R0202 ) Outstanding routes, and the export setup does not allow outstanding routes.", objSite.Html);
+            // With outstanding routes allowed by the setup, an outstanding route is asked about after the overwrite.
+            StoredSetup(true, Folder());
+            Database.Query("UPDATE metermanagement_water.route SET isscheduledforexport = 'Y' WHERE routeid = 'R0301'");
+            objSite = OpenInfoviewer(iSchedule);
+            objSite.Raise("chkAllowOutStanding", "OnChangeAllowOutStanding", "", Values("chkAllowOutStanding", "on"));
+            AddRoutes(objSite, "grdRoute", "R0301", "R0202");
+            objSite.Raise("btnScheduleRun", "OnScheduleRun");
+            objSite.Raise("", "__MessageBox", "Yes");
+            Assert.Contains("( R0202 ) Outstanding routes. Schedule them anyway?", objSite.Html);
+            objSite.Raise("", "__MessageBox", "No");
             Assert.Equal(0L, Database.Scalar("SELECT count(*) FROM metermanagement_water.readingexportroute er JOIN metermanagement_water.route r ON r.routekey = er.routekey "
                 + "WHERE er.readingexportschedulekey = @key AND r.routeid = 'R0202'", "@key", iSchedule));
         }

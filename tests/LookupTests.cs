@@ -350,8 +350,8 @@ namespace Welririx.MeterManagement.Water.Tests
         public void RoutePickerFillsTheRouteBox()
         {
             SiteClient objSite = OpenLookup();
-            objSite.Raise("ebRouteID", "OnClickPopupRoutes", "", Values("ebRouteID", m_sCycle));
-            Assert.Equal(m_sCycle, objSite.Field("ebRouteId"));
+            objSite.Raise("ebRouteID", "OnClickPopupRoutes", "", Values("ebCycle", m_sCycle));
+            Assert.Equal(m_sCycle, objSite.Field("ebCycle"));
             Assert.Contains(">" + m_sRouteA + "<", objSite.Html);
             Assert.Contains(">" + m_sRouteB + "<", objSite.Html);
             Assert.DoesNotContain(">R0101<", objSite.Html);

@@ -9,24 +9,24 @@ using Welririx.UI.Web.Controls;
 namespace Welririx.MeterManagement.Water
 {
     /// <summary>
-    /// A route search popup. It opens with the caller's route id text in its route id box and
+    /// A route search popup. It opens with the caller's cycle in its cycle box and
     /// searches at once; Select returns the grid's state, whose picked row has the cell "Route.RouteId".
     /// </summary>
     public class WaterMeterBillingRouteIdPopupApplet : SearchApplet, ICodeView
     {
         #region Constants
-        private const string m_SVROUTEID = "RouteId";
+        private const string m_SVCYCLE = "Cycle";
         private const string m_ROUTES = "BillingRoutes";
         private const string m_ROUTEMoniker = "Welririx.MeterManagement.Water.Route";
         private const string m_VIEW = "WaterMeterBillingRouteIdPopup";
         #endregion
 
         #region InitView
-        /// <summary>Opens the search with the route id text to start from (empty for every route).</summary>
-        public override Result InitView(object p_objRouteId)
+        /// <summary>Opens the search with the cycle to start from (empty for every route).</summary>
+        public override Result InitView(object p_objCycle)
         {
             Result result = Result.Success;
-            SaveStateValue(m_SVROUTEID, Converter.CastToString(p_objRouteId).Trim());
+            SaveStateValue(m_SVCYCLE, Converter.CastToString(p_objCycle).Trim());
             result += SetViewTabTitle("Route Search");
             result += InitView(false, true, m_VIEW);
             return result;
@@ -34,13 +34,13 @@ namespace Welririx.MeterManagement.Water
         #endregion
 
         #region View
-        /// <summary>The search boxes (route id first, holding the caller's text) and the route grid.</summary>
+        /// <summary>The search boxes (the cycle box holding the caller's cycle) and the route grid.</summary>
         public void BuildView(Control p_objContainer)
         {
             GroupArea objSearch = new GroupArea { ID = "gaRouteSearch", Title = "Route Search" };
-            objSearch.Controls.Add(new EditBox { ID = "ebRouteId", LabelText = "Route Id", SearchPath = "Route.RouteId", Text = Converter.CastToString(GetStateValue(m_SVROUTEID)) });
+            objSearch.Controls.Add(new EditBox { ID = "ebRouteId", LabelText = "Route Id", SearchPath = "Route.RouteId" });
             objSearch.Controls.Add(new EditBox { ID = "ebDescription", LabelText = "Description", SearchPath = "Route.Description" });
-            objSearch.Controls.Add(new EditBox { ID = "ebCycle", LabelText = "Cycle", SearchPath = "Route.ReadingCycle.Code" });
+            objSearch.Controls.Add(new EditBox { ID = "ebCycle", LabelText = "Cycle", SearchPath = "Route.ReadingCycle.Code", Text = Converter.CastToString(GetStateValue(m_SVCYCLE)) });
             Grid objGrid = new Grid { ID = "gdBillingRoutes", Bind = m_ROUTES, Moniker = m_ROUTEMoniker, KeyColumn = "gcRouteKey" };
             objGrid.Columns.Add(new GridColumn("gcRouteKey", "Key", "Route.RouteKey") { HideAlways = true });
             objGrid.Columns.Add(new GridColumn("gcRouteId", "Route Id", "Route.RouteId"));
