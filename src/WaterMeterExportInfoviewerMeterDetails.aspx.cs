@@ -12,7 +12,7 @@ namespace Welririx.MeterManagement.Water
     /// <summary>
     /// The WaterMeterExportInfoViewerMeterDetails is used to load Exported Meters and Exception Meters for 
     /// the Meter Export Activity.
-    /// This page only can be accessed through the InformationViewerApplet WaterMeterExportInfoviewerMeterDetailsApplet
+    /// This page only can be accessed through the InfoViewerApplet WaterMeterExportInfoviewerMeterDetailsApplet
     /// </summary>
     public partial class WaterMeterExportInfoViewerMeterDetails : Welririx.UI.Web.Controls.InfoViewerPage
     {

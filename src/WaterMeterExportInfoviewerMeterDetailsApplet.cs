@@ -41,7 +41,7 @@ namespace Welririx.MeterManagement.Water
         #endregion
 
         #region "Page references"
-        private const string m_MATERMETEREXPORTMETERDETAILSPage = "WaterMeterExportInfoviewerMeterDetails.aspx";
+        private const string m_WATERMETEREXPORTMETERDETAILSPage = "WaterMeterExportInfoviewerMeterDetails.aspx";
         private const string m_EXCEPTIONMETERSDETAILPage = "WaterMeterExportInfoviewerExceptionMetersDetailTab.ascx";
         private const string m_EXPORTEDMETERSDETAILPage = "WaterMeterExportInfoviewerExportedMetersDetailTab.ascx";
         #endregion 
@@ -98,7 +98,7 @@ namespace Welririx.MeterManagement.Water
         {
             get
             {
-                return this.PagePath + "/" + m_MATERMETEREXPORTMETERDETAILSPage;
+                return this.PagePath + "/" + m_WATERMETEREXPORTMETERDETAILSPage;
             }
         }
         #endregion
@@ -115,35 +115,35 @@ namespace Welririx.MeterManagement.Water
             if (objResult.IsSuccess)
             {
                 // LOE specified for Reading Export Route 
-                IReadingExportRouteDetail objReorResultSet = NewComponent(m_READINGEXPORTROUTEDETAILMoniker, 
+                IReadingExportRouteDetail objReadingExportRouteDetail = NewComponent(m_READINGEXPORTROUTEDETAILMoniker, 
                     base.CurrentUser) as IReadingExportRouteDetail;
-                if(null != objReorResultSet)
+                if(null != objReadingExportRouteDetail)
                 {
-                    CompList.Add(objReorResultSet, m_READINGEXPORTROUTEDETAIL);
+                    CompList.Add(objReadingExportRouteDetail, m_READINGEXPORTROUTEDETAIL);
                 }
 
                 // LOE specified for Reading Export Activity 
-                IReadingExportActivity objReoResultSet = NewComponent(m_READINGEXPORTACTIVITYMoniker, 
+                IReadingExportActivity objReadingExportActivity = NewComponent(m_READINGEXPORTACTIVITYMoniker, 
                     base.CurrentUser) as IReadingExportActivity;
-                if (null != objReoResultSet)
+                if (null != objReadingExportActivity)
                 {
-                    CompList.Add(objReoResultSet, m_READINGEXPORTACTIVITY);
+                    CompList.Add(objReadingExportActivity, m_READINGEXPORTACTIVITY);
                 }
 
                 // Exported meters collection
-                IReadingExportMeterDetailCollection objEXMRSResultset = NewComponent(m_READINGEXPORTMETERDETAILCOLLECTIONMoniker, 
+                IReadingExportMeterDetailCollection objExportedMeterDetails = NewComponent(m_READINGEXPORTMETERDETAILCOLLECTIONMoniker, 
                     base.CurrentUser) as IReadingExportMeterDetailCollection;
-                if (null != objEXMRSResultset)
+                if (null != objExportedMeterDetails)
                 {
-                    CompList.Add(objEXMRSResultset, m_EXPORTEDMETERDETAILS);
+                    CompList.Add(objExportedMeterDetails, m_EXPORTEDMETERDETAILS);
                 }
 
                 // Exception meters collection
-                IReadingExportMeterDetailCollection objEXERSResultSet = NewComponent(m_READINGEXPORTMETERDETAILCOLLECTIONMoniker,
+                IReadingExportMeterDetailCollection objExceptionMeterDetails = NewComponent(m_READINGEXPORTMETERDETAILCOLLECTIONMoniker,
                     base.CurrentUser) as IReadingExportMeterDetailCollection;
-                if (null != objEXERSResultSet)
+                if (null != objExceptionMeterDetails)
                 {
-                    CompList.Add(objEXERSResultSet, m_EXCEPTIONMETERDETAILS);
+                    CompList.Add(objExceptionMeterDetails, m_EXCEPTIONMETERDETAILS);
                 }
             }
             return objResult;
@@ -205,7 +205,7 @@ namespace Welririx.MeterManagement.Water
                 else 
                 {
                     //ReadingExportScheduleKey is not passed in from the PassKey function
-                    objResult += new Result(this, (long)AppletResultCodes.FAILEDOperation, ResultSeverity.ErrorCritical,
+                    objResult += new Result(this, AppletResultCodes.FAILEDOperation, ResultSeverity.ErrorCritical,
                         "Reading Export Schedule Key NOT FOUND in InitView().");                        
 
                     return objResult;
@@ -255,7 +255,7 @@ namespace Welririx.MeterManagement.Water
             // invalid key is passed
             if (p_objReadingExportActivityOrRouteDetailKey == null)
             {
-                objResult += new Welririx.Core.Result(this, (long)AppletResultCodes.INVALIDKey, ResultSeverity.ErrorCritical,
+                objResult += new Welririx.Core.Result(this, AppletResultCodes.INVALIDKey, ResultSeverity.ErrorCritical,
                     "Invalid ReadingExportActivityKey or ReadingExportRouteDetailKey in InfoNextButtonClicked().");
             }
             else
@@ -266,7 +266,7 @@ namespace Welririx.MeterManagement.Water
 
             // Load the data for the new key
             if (objResult.IsSuccess &&
-                ((Converter.CastToString(p_objReadingExportActivityOrRouteDetailKey).Equals(NullDefault.StringDefault) == false)))
+                !Converter.CastToString(p_objReadingExportActivityOrRouteDetailKey).Equals(NullDefault.StringDefault))
             {
                 object[] objMeterDetails = (object[])GetStateValue(m_SVREADINGEXPORTMETERSDETAIL);
                 if (objMeterDetails.Length > NullDefault.IntDefault)
@@ -302,7 +302,7 @@ namespace Welririx.MeterManagement.Water
             // invalid key is passed
             if (p_objReadingExportActivityOrRouteDetailKey == null)
             {
-                objResult += new Result(this, (long)AppletResultCodes.INVALIDKey, ResultSeverity.ErrorCritical,
+                objResult += new Result(this, AppletResultCodes.INVALIDKey, ResultSeverity.ErrorCritical,
                     "Invalid ReadingExportActivityKey or ReadingExportRouteDetailKey in InfoPreviousButtonClicked().");
             }
             else
@@ -313,8 +313,7 @@ namespace Welririx.MeterManagement.Water
 
             // Load the data for the new key
             if (objResult.IsSuccess &&
-                objResult.IsSuccess &&
-                ( (Converter.CastToString(p_objReadingExportActivityOrRouteDetailKey).Equals(NullDefault.StringDefault) == false) ) )
+                !Converter.CastToString(p_objReadingExportActivityOrRouteDetailKey).Equals(NullDefault.StringDefault))
             {
                 object[] objMeterDetails = (object[])GetStateValue(m_SVREADINGEXPORTMETERSDETAIL);
                 if (objMeterDetails.Length > NullDefault.IntDefault)
@@ -505,22 +504,20 @@ namespace Welririx.MeterManagement.Water
             TabPane objTabPane = FindControl(m_METERDETAILSTabPane) as TabPane;
             if (objTabPane != null)
             {
-                if (((WaterMeterExportEnums.MeterStatus)eMeterStatus)
-                    .Equals(WaterMeterExportEnums.MeterStatus.Exported))
+                if (eMeterStatus.Equals(WaterMeterExportEnums.MeterStatus.Exported))
                 {                  
                     // Pages[0] and Pages[1] are positional. If tbpExportedMeters and
                     // tbpExceptionMeters are reordered on the page, the wrong tab is selected.
                     objTabPane.Current = objTabPane.Pages[0]; // Must be 0 because it is the 1st Tab
                 }
-                else if (((WaterMeterExportEnums.MeterStatus)eMeterStatus)
-                    .Equals(WaterMeterExportEnums.MeterStatus.Exception))
+                else if (eMeterStatus.Equals(WaterMeterExportEnums.MeterStatus.Exception))
                 {
                     objTabPane.Current = objTabPane.Pages[1]; // Must be 1 because it is the 2nd Tab
                 }
            }
             else
             {
-                objResult += new Result(this, (long)AppletResultCodes.NOTFOUNDControl, ResultSeverity.ErrorCritical,
+                objResult += new Result(this, AppletResultCodes.NOTFOUNDControl, ResultSeverity.ErrorCritical,
                     "Unable to find TabPane control named " +
                      m_METERDETAILSTabPane + " in SelectCurrentTabPage().");
 
@@ -544,29 +541,29 @@ namespace Welririx.MeterManagement.Water
             {
                 if (p_eMeterStatus == WaterMeterExportEnums.MeterStatus.Exported)
                 {
-                    IReadingExportMeterDetailCollection objEXMRSResults = CompList.GetByID(m_EXPORTEDMETERDETAILS) as IReadingExportMeterDetailCollection;
+                    IReadingExportMeterDetailCollection objExportedMeterDetails = CompList.GetByID(m_EXPORTEDMETERDETAILS) as IReadingExportMeterDetailCollection;
                     // The flag true selects exported meters and false selects exception meters.
                     // Each result set goes into its own collection so that the two grids stay
                     // separate.
-                    objResult += objEXMRSResults.LoadMetersForRouteDetail(p_iReadingExportRouteDetailKey, true);
+                    objResult += objExportedMeterDetails.LoadMetersForRouteDetail(p_iReadingExportRouteDetailKey, true);
                 }
                 else
                 {
-                    IReadingExportMeterDetailCollection objEXERSResults = CompList.GetByID(m_EXCEPTIONMETERDETAILS) as IReadingExportMeterDetailCollection;
-                    objResult += objEXERSResults.LoadMetersForRouteDetail(p_iReadingExportRouteDetailKey, false);
+                    IReadingExportMeterDetailCollection objExceptionMeterDetails = CompList.GetByID(m_EXCEPTIONMETERDETAILS) as IReadingExportMeterDetailCollection;
+                    objResult += objExceptionMeterDetails.LoadMetersForRouteDetail(p_iReadingExportRouteDetailKey, false);
                 }
 
                 // The FAILEDLoad entry is added on top of the failure already in the Result, so
                 // the caller sees both messages.
                 if (!objResult.IsSuccess)
                 {
-                    objResult += new Result(this, (long)AppletResultCodes.FAILEDLoad, ResultSeverity.ErrorCritical,
+                    objResult += new Result(this, AppletResultCodes.FAILEDLoad, ResultSeverity.ErrorCritical,
                         "Unable to load ReadingExportMeterDetails in RenderMetersDetailsBasedOnRoute().");
                 }
             }
             catch (Exception objException)
             {
-                objResult += new Result(this, (long)AppletResultCodes.FAILEDOperation, ResultSeverity.ErrorCritical,
+                objResult += new Result(this, AppletResultCodes.FAILEDOperation, ResultSeverity.ErrorCritical,
                     objException.Message + " in RenderMetersDetailsBasedOnRoute().");
             }
             return objResult;
@@ -588,17 +585,17 @@ namespace Welririx.MeterManagement.Water
             // this method has no try/catch, so exceptions from the load propagate to the caller.
             if (p_eMeterStatus == WaterMeterExportEnums.MeterStatus.Exported)
             {
-                IReadingExportMeterDetailCollection objEXMRSResults = CompList.GetByID(m_EXPORTEDMETERDETAILS) as IReadingExportMeterDetailCollection;
-                objResult += objEXMRSResults.LoadMetersForActivity(p_iReadingExportActivityKey, true);
+                IReadingExportMeterDetailCollection objExportedMeterDetails = CompList.GetByID(m_EXPORTEDMETERDETAILS) as IReadingExportMeterDetailCollection;
+                objResult += objExportedMeterDetails.LoadMetersForActivity(p_iReadingExportActivityKey, true);
             }
             else
             {
-                IReadingExportMeterDetailCollection objEXERSResults = CompList.GetByID(m_EXCEPTIONMETERDETAILS) as IReadingExportMeterDetailCollection;
-                objResult += objEXERSResults.LoadMetersForActivity(p_iReadingExportActivityKey, false);
+                IReadingExportMeterDetailCollection objExceptionMeterDetails = CompList.GetByID(m_EXCEPTIONMETERDETAILS) as IReadingExportMeterDetailCollection;
+                objResult += objExceptionMeterDetails.LoadMetersForActivity(p_iReadingExportActivityKey, false);
             }
             if (!objResult.IsSuccess)
             {
-                objResult += new Result(this, (long)AppletResultCodes.FAILEDLoad, ResultSeverity.ErrorCritical,
+                objResult += new Result(this, AppletResultCodes.FAILEDLoad, ResultSeverity.ErrorCritical,
                     "Unable to load ReadingExportRouteDetails in RenderMetersDetailsBasedOnActivty().");
             }
             return objResult;
