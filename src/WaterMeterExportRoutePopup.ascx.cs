@@ -155,14 +155,14 @@ namespace Welririx.MeterManagement.Water
 						{
 								// The value is round-tripped through a string, so a stored bool or
 								// its text form both work.
-								bool AllowOutstanding = Welririx.Core.Converter.StringToBoolean (Welririx.Core.Converter.CastToString (objAllowOutstanding));
+								bool bAllowOutstanding = Welririx.Core.Converter.StringToBoolean (Welririx.Core.Converter.CastToString (objAllowOutstanding));
 
 								// The checkbox is looked up under the "SearchCheck_" prefix plus
 								// its name.
 								Welririx.UI.Web.Controls.CheckBox chkIncludeOutstanding = this.FindControl ("SearchCheck_" + m_INCLUDEOUTSTANDINGCheckbox) as Welririx.UI.Web.Controls.CheckBox;
 								if (chkIncludeOutstanding != null)
 								{
-										chkIncludeOutstanding.Checked = AllowOutstanding;
+										chkIncludeOutstanding.Checked = bAllowOutstanding;
 								}
 								else
 								{
@@ -199,16 +199,16 @@ namespace Welririx.MeterManagement.Water
 										bool bAllowOutStanding = (bool) objIncludeOutstanding;
 										DBOperativeCollection filters = new DBOperativeCollection ();
 
-										ArrayList alExcludeOutStandingRoutes = null;
-										object objExcludeOutStandingRoutes = this.GetStateValue (m_SVExportOutStandingRoutes);
-										if (objExcludeOutStandingRoutes != null)
+										ArrayList alExportOutStandingRoutes = null;
+										object objExportOutStandingRoutes = this.GetStateValue (m_SVExportOutStandingRoutes);
+										if (objExportOutStandingRoutes != null)
 										{
-												alExcludeOutStandingRoutes = objExcludeOutStandingRoutes as ArrayList;
+												alExportOutStandingRoutes = objExportOutStandingRoutes as ArrayList;
 												// An empty exemption list is treated as no list, so
 												// a plain "not outstanding" filter is used.
-												if (alExcludeOutStandingRoutes.Count == NullDefault.IntDefault)
+												if (alExportOutStandingRoutes.Count == NullDefault.IntDefault)
 												{
-														alExcludeOutStandingRoutes = null;
+														alExportOutStandingRoutes = null;
 												}
 										}
 
@@ -220,11 +220,11 @@ namespace Welririx.MeterManagement.Water
 										// still passes, while an outstanding route 7 is dropped.
 										if (!bAllowOutStanding)
 										{
-												if (alExcludeOutStandingRoutes != null)
+												if (alExportOutStandingRoutes != null)
 												{
 														DBOperativeCollection nestedFilter = new DBOperativeCollection ();
 														nestedFilter.Add (new IDOperativeByCommonID("MeterManagement.Water", "Route.IsOutForActivity", ComparisonOperator.NotEquals, "Y"));
-														nestedFilter.Add (new IDOperativeByCommonID("MeterManagement.Water", "Route.RouteKey", ComparisonOperator.IN, alExcludeOutStandingRoutes));
+														nestedFilter.Add (new IDOperativeByCommonID("MeterManagement.Water", "Route.RouteKey", ComparisonOperator.IN, alExportOutStandingRoutes));
 
 														// The nested pair is joined with Or inside the
 														// group, and the group is joined to the other

@@ -74,11 +74,11 @@ namespace Welririx.MeterManagement.Water
         /// </summary>
         public struct AppletResultCodes
         {
-            new public static long NULLComponent = 0;
-            new public static long FAILEDOperation = 1;
-            new public static long NULLGridState = 2;
+            public static long NULLComponent = 0;
+            public static long FAILEDOperation = 1;
+            public static long NULLGridState = 2;
             public static long VALIDATIONFailed = 3;
-            new public static long FAILEDLoad = 4;
+            public static long FAILEDLoad = 4;
             public static long NOTFOUNDControl = 5;
         }
         #endregion
@@ -210,9 +210,9 @@ namespace Welririx.MeterManagement.Water
 
             if (this.ValidatePageControls())
             {
-                // Despite its name, this flag is true when the sender or receiver code holds a
-                // non-alphanumeric character. A true value stops the save.
-                bool bIsDupe = NullDefault.BoolDefault;
+                // This flag is true when the sender or receiver code holds a non-alphanumeric
+                // character. A true value stops the save.
+                bool bHasSpecialCharacter = NullDefault.BoolDefault;
                 IReadingExportSetup objReadingExportSetup = this.CompList.GetByID(m_READINGEXPORTSETUP) as IReadingExportSetup;
 
                 if (objReadingExportSetup != null)
@@ -224,9 +224,9 @@ namespace Welririx.MeterManagement.Water
                     {
                         // Checks if the values for SenderCode and ReceiverCode of ReadingExportSetup 
                         //has no special character
-                        result += this.ValidateSpecialCharacters(objReadingExportSetup, out bIsDupe);
+                        result += this.ValidateSpecialCharacters(objReadingExportSetup, out bHasSpecialCharacter);
 
-                        if (result.IsSuccess && bIsDupe == false)
+                        if (result.IsSuccess && !bHasSpecialCharacter)
                         {
                             // A key above 1 is treated as an existing row and modified. Any other
                             // key, including 0 and 1, goes down the create path instead.
@@ -396,15 +396,15 @@ namespace Welririx.MeterManagement.Water
         /// Checks the input for special characters
         /// </summary>
         /// <param name="p_sToCheck">User input</param>
-        /// <param name="p_bAlphaNumeric">True if the data has special characters</param>
+        /// <param name="p_bHasSpecialCharacter">True if the data has special characters</param>
         /// <returns>The result of the operation</returns>
-        private Result CheckSpecialCharacters(string p_sToCheck, out bool p_bAlphaNumeric)
+        private Result CheckSpecialCharacters(string p_sToCheck, out bool p_bHasSpecialCharacter)
         {
             // Sets the out value to true when the input has any character outside A-Z, a-z and
             // 0-9. Example: "AB12" gives false and "AB-12" gives true. An empty string gives
             // false.
             Result result = Result.Success;
-            p_bAlphaNumeric = NullDefault.BoolDefault;
+            p_bHasSpecialCharacter = NullDefault.BoolDefault;
 
             // Initialize RegEx object that matches any character that is not alphanumeric
             Regex objRegEx = new Regex("[^a-zA-Z0-9]");
@@ -413,7 +413,7 @@ namespace Welririx.MeterManagement.Water
             if (objRegEx != null)
             {
                 // Evaluate the characters if it is alphanumeric
-                p_bAlphaNumeric = objRegEx.IsMatch(p_sToCheck);
+                p_bHasSpecialCharacter = objRegEx.IsMatch(p_sToCheck);
             }
             else
             {
