@@ -367,8 +367,7 @@ namespace Welririx.MeterManagement.Water
                 this.SaveStateValue(m_SVReadingExportScheduleKey, iKey);
 
                 if(returnResult.IsSuccess && !(
-                    Converter.CastToString(p_objReadingExportScheduleKey).Equals(NullDefault.StringDefault))
-                    && returnResult.IsSuccess)
+                    Converter.CastToString(p_objReadingExportScheduleKey).Equals(NullDefault.StringDefault)))
                 {
                     returnResult += DisplaySelectedReadingExportInfo();
                 }
@@ -458,8 +457,8 @@ namespace Welririx.MeterManagement.Water
                                                                 objReadingExportActivity.StartDateTime.Ticks)),
                                                                 objReadingExportActivity.FileName,
                                                                 Converter.CastToString(objReadingExportActivity.Status),
-                                                                Converter.CastToInt(objReadingExportActivity.RunNumber),
-                                                                Converter.CastToInt(objReadingExportActivity.RerunNumber),
+                                                                objReadingExportActivity.RunNumber,
+                                                                objReadingExportActivity.RerunNumber,
                                                                 GetNoOfMeters(WaterMeterExportEnums.MeterStatus.Exported, objReadingExportActivity),
                                                                 GetNoOfMeters(WaterMeterExportEnums.MeterStatus.Exception, objReadingExportActivity),
                                                                 objReadingExportActivity.AddedBy
@@ -1021,10 +1020,10 @@ namespace Welririx.MeterManagement.Water
                                         {
                                             drReadingExportRoutesNewRow["gcMode"] = Converter.CastToString((char)ReadingExportRouteMode.Old);
 
-                                            bool bReadingExportRouteBool;
+                                            bool bReadingExportRouteOutstanding;
                                             bool bReadingExportRouteOverWritten;
-                                            returnResult += GetReadingExportRouteOutstanding(iRouteKey, out bReadingExportRouteBool, out bReadingExportRouteOverWritten);
-                                            drReadingExportRoutesNewRow["gcIsOutStanding"] = bReadingExportRouteBool;
+                                            returnResult += GetReadingExportRouteOutstanding(iRouteKey, out bReadingExportRouteOutstanding, out bReadingExportRouteOverWritten);
+                                            drReadingExportRoutesNewRow["gcIsOutStanding"] = bReadingExportRouteOutstanding;
                                             drReadingExportRoutesNewRow["gcIsOverWritten"] = bReadingExportRouteOverWritten;
 
                                             if(returnResult.IsSuccess)
@@ -1317,12 +1316,12 @@ namespace Welririx.MeterManagement.Water
         private Result SelectRerunRouteDetailKeyForMetersDetail(WaterMeterExportEnums.MeterStatus p_eMeterStatus, string p_sGridID)
         {
             Result returnResult = Result.Success;
-            GridState gsScheduledExportHistory = GetControlValueContaining(p_sGridID) as GridState;
-            if(gsScheduledExportHistory != null)
+            GridState gsRouteDetails = GetControlValueContaining(p_sGridID) as GridState;
+            if(gsRouteDetails != null)
             {
-                if(gsScheduledExportHistory.SelectedRows.Count > NullDefault.IntDefault)
+                if(gsRouteDetails.SelectedRows.Count > NullDefault.IntDefault)
                 {
-                    GridState.GridRow grSelectedRow = gsScheduledExportHistory.SelectedRows[0];
+                    GridState.GridRow grSelectedRow = gsRouteDetails.SelectedRows[0];
                     if(grSelectedRow != null)
                     {
                         // Both grids that use this method must have a
@@ -1547,20 +1546,20 @@ namespace Welririx.MeterManagement.Water
             {
                 try
                 {
-                    IEnumerator idDictionaryEnum = gaExportOptions.Controls.GetEnumerator();
+                    IEnumerator ieControls = gaExportOptions.Controls.GetEnumerator();
 
-                    while(idDictionaryEnum.MoveNext())
+                    while(ieControls.MoveNext())
                     {
-                        if(idDictionaryEnum.Current is GroupArea)
+                        if(ieControls.Current is GroupArea)
                         {
-                            GroupArea ctrl = idDictionaryEnum.Current as GroupArea;
+                            GroupArea ctrl = ieControls.Current as GroupArea;
                             // Nested group areas are walked recursively so that inputs at any
                             // depth are disabled.
                             returnResult += DisableExportOptionsTabControls(ctrl, p_bIsEnabled);
                         }
                         else
                         {
-                            returnResult += DisableInnerControls(idDictionaryEnum, p_bIsEnabled);
+                            returnResult += DisableInnerControls(ieControls, p_bIsEnabled);
                         }
                     }
                 }
@@ -1578,12 +1577,12 @@ namespace Welririx.MeterManagement.Water
             return returnResult;
         }
 
-        private Result DisableInnerControls(IEnumerator idDictionaryEnum, bool p_bIsEnabled)
+        private Result DisableInnerControls(IEnumerator p_ieControls, bool p_bIsEnabled)
         {
             Result returnResult = Result.Success;
-            if(idDictionaryEnum.Current is EditBox)
+            if(p_ieControls.Current is EditBox)
             {
-                EditBox ctrl = idDictionaryEnum.Current as EditBox;
+                EditBox ctrl = p_ieControls.Current as EditBox;
 
                 if(ctrl != null)
                 {
@@ -1592,27 +1591,27 @@ namespace Welririx.MeterManagement.Water
                     returnResult += Page.AddCommand(new CmdSetControlAttribute(ctrl.ClientID, "enabled", false));
                 }
             }
-            else if(idDictionaryEnum.Current is DropDownBox)
+            else if(p_ieControls.Current is DropDownBox)
             {
-                DropDownBox ctrl = idDictionaryEnum.Current as DropDownBox;
+                DropDownBox ctrl = p_ieControls.Current as DropDownBox;
 
                 if(ctrl != null)
                 {
                     returnResult += Page.AddCommand(new CmdSetControlAttribute(ctrl.ClientID, "enabled", false));
                 }
             }
-            else if(idDictionaryEnum.Current is CheckBox)
+            else if(p_ieControls.Current is CheckBox)
             {
-                CheckBox ctrl = idDictionaryEnum.Current as CheckBox;
+                CheckBox ctrl = p_ieControls.Current as CheckBox;
 
                 if(ctrl != null)
                 {
                     returnResult += Page.AddCommand(new CmdSetControlAttribute(ctrl.ClientID, "enabled", false));
                 }
             }
-            else if(idDictionaryEnum.Current is RadioButton)
+            else if(p_ieControls.Current is RadioButton)
             {
-                RadioButton ctrl = idDictionaryEnum.Current as RadioButton;
+                RadioButton ctrl = p_ieControls.Current as RadioButton;
 
                 if(ctrl != null)
                 {
@@ -1636,7 +1635,7 @@ namespace Welririx.MeterManagement.Water
                 // The Allow Outstanding checkbox is enabled and set to the schedule's value only
                 // when the setup allows outstanding routes. Otherwise it is left as the page
                 // renders it.
-                if(objReadingExportSetup.IsAllowOutstandingRoutes == true)
+                if(objReadingExportSetup.IsAllowOutstandingRoutes)
                 {
                     //Enable appropriate condition.
                     returnResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_ALLOWOUTSTANDINGCheckBox), "enabled", true));
@@ -1941,19 +1940,19 @@ namespace Welririx.MeterManagement.Water
             return returnResult;
         }
 
-        private Result CheckSpecialCharacters(string p_sToCheck, out bool p_bIsAlphaNumeric)
+        private Result CheckSpecialCharacters(string p_sToCheck, out bool p_bHasSpecialCharacter)
         {
             Result returnResult = Result.Success;
-            p_bIsAlphaNumeric = NullDefault.BoolDefault;
+            p_bHasSpecialCharacter = NullDefault.BoolDefault;
 
             // Any character outside A–Z, a–z and 0–9 counts as special, including spaces and
             // accented letters.
-            Regex AlphaNumericPattern = new Regex("[^a-zA-Z0-9]");
+            Regex objRegEx = new Regex("[^a-zA-Z0-9]");
 
-            if(AlphaNumericPattern != null)
+            if(objRegEx != null)
             {
-                // The out value is true when a special character is found, in spite of its name.
-                p_bIsAlphaNumeric = AlphaNumericPattern.IsMatch(p_sToCheck);
+                // The out value is true when a special character is found.
+                p_bHasSpecialCharacter = objRegEx.IsMatch(p_sToCheck);
             }
             else
             {
@@ -1971,41 +1970,41 @@ namespace Welririx.MeterManagement.Water
         {
             Result returnResult = Result.Success;
 
-            string strMessageID = p_sMsgID;
-            returnResult = ServerApplication.Strings.LoadLocalString(ref strMessageID, this, p_sMsgID);
+            string strMessageText = p_sMsgID;
+            returnResult = ServerApplication.Strings.LoadLocalString(ref strMessageText, this, p_sMsgID);
 
             if(returnResult.IsSuccess)
             {
                 // Text to append is placed before the localized message, separated by a space.
                 if(!p_sAppend.Equals(NullDefault.StringDefault))
                 {
-                    strMessageID = p_sAppend + " " + strMessageID;
+                    strMessageText = p_sAppend + " " + strMessageText;
                 }
 
                 if(p_sDelegateName.Equals(NullDefault.StringDefault))
                 {
                     if(p_sControlId.Equals(NullDefault.StringDefault))
                     {
-                        returnResult += OpenMessageBox(p_sTitle, strMessageID, Page);
+                        returnResult += OpenMessageBox(p_sTitle, strMessageText, Page);
                     }
                     else
                     {
-                        returnResult += Page.AddCommand(new CmdSetValidationMsg(GetDecoratedName(p_sControlId), strMessageID));
+                        returnResult += Page.AddCommand(new CmdSetValidationMsg(GetDecoratedName(p_sControlId), strMessageText));
                     }
                 }
                 else if(p_sDelegateName.Equals("OnConfirmScheduleRun"))
                 {
-                    returnResult += OpenMessageBox(strMessageID, CmdShowMessageBox.MessageBoxType.YesNo,
+                    returnResult += OpenMessageBox(strMessageText, CmdShowMessageBox.MessageBoxType.YesNo,
                                                     new EventDelegate(OnConfirmScheduleRun), CmdShowMessageBox.MessageBoxButton.Option1);
                 }
                 else if(p_sDelegateName.Equals("OnConfirmDeleteExportSchedule"))
                 {
-                    returnResult += OpenMessageBox(strMessageID, CmdShowMessageBox.MessageBoxType.YesNo,
+                    returnResult += OpenMessageBox(strMessageText, CmdShowMessageBox.MessageBoxType.YesNo,
                                                     new EventDelegate(OnConfirmDeleteExportSchedule), CmdShowMessageBox.MessageBoxButton.Option1);
                 }
                 else if(p_sDelegateName.Equals("OnConfirmCreateAlreadyScheduledRouteSchedule"))
                 {
-                    returnResult += OpenMessageBox(strMessageID, CmdShowMessageBox.MessageBoxType.YesNo,
+                    returnResult += OpenMessageBox(strMessageText, CmdShowMessageBox.MessageBoxType.YesNo,
                                                     new EventDelegate(OnConfirmCreateAlreadyScheduledRouteSchedule), CmdShowMessageBox.MessageBoxButton.Option1);
                 }
             }
@@ -2284,7 +2283,7 @@ namespace Welririx.MeterManagement.Water
 
                     lblCurrentStatusValue.Text = Converter.CastToString(ReadingExportStatus.Scheduled) + "<br/>";
                     strStatusDetails = "<b>Scheduled on:</b>" +
-                                        Converter.CastToString(p_objReadingExportSchedule.Schedule.TimeSchedule.StartingDate.ToShortDateString()) +
+                                        p_objReadingExportSchedule.Schedule.TimeSchedule.StartingDate.ToShortDateString() +
                                         " at " + Converter.CastToString(p_objReadingExportSchedule.Schedule.TimeSchedule.StartingDate.TimeOfDay) + 
                                         " <br/> <b>Initiated By:</b> " + p_objReadingExportSchedule.AddedBy;
                 }
@@ -2310,21 +2309,21 @@ namespace Welririx.MeterManagement.Water
                         case ReadingExportStatus.Scheduled:
                             lblCurrentStatusValue.Text = Converter.CastToString(ReadingExportStatus.Scheduled) + "<br/>";
                             strStatusDetails = "<b>Scheduled on:</b>" +
-                                                Converter.CastToString(p_objReadingExportSchedule.Schedule.TimeSchedule.StartingDate.ToShortDateString()) +
+                                                p_objReadingExportSchedule.Schedule.TimeSchedule.StartingDate.ToShortDateString() +
                                                 " at " + Converter.CastToString(p_objReadingExportSchedule.Schedule.TimeSchedule.StartingDate.TimeOfDay) + 
                                                 " <br/> <b>Initiated By:</b> " + p_objReadingExportSchedule.AddedBy;
                             break;
                         case ReadingExportStatus.Completed:
                             lblCurrentStatusValue.Text = Converter.CastToString(ReadingExportStatus.Completed) + "<br/>";
                             strStatusDetails = "<b>Processed on:</b>" + 
-                                                Converter.CastToString(p_objReadingExportSchedule.LatestReadingExportActivity.StopDateTime.ToShortDateString()) +
+                                                p_objReadingExportSchedule.LatestReadingExportActivity.StopDateTime.ToShortDateString() +
                                                 " at " + Converter.CastToString(p_objReadingExportSchedule.LatestReadingExportActivity.StopDateTime.TimeOfDay) +
                                                 " <br/><b> Initiated By:</b> " + p_objReadingExportSchedule.AddedBy;
                             break;
                         case ReadingExportStatus.ProcessCompletedWithErrors:
                             lblCurrentStatusValue.Text = Converter.CastToString(ReadingExportStatus.ProcessCompletedWithErrors) + "<br/>";
                             strStatusDetails = "<b>Processed on:</b> " + 
-                                                Converter.CastToString(p_objReadingExportSchedule.LatestReadingExportActivity.StopDateTime.ToShortDateString()) +
+                                                p_objReadingExportSchedule.LatestReadingExportActivity.StopDateTime.ToShortDateString() +
                                                 " at " + Converter.CastToString(p_objReadingExportSchedule.LatestReadingExportActivity.StopDateTime.TimeOfDay) +
                                                 " <br/> <b>Initiated By:</b> " + p_objReadingExportSchedule.AddedBy;
                             break;
@@ -2358,21 +2357,21 @@ namespace Welririx.MeterManagement.Water
                         case ReadingExportStatus.Aborting:
                             lblCurrentStatusValue.Text = Converter.CastToString(ReadingExportStatus.Aborting) + "<br/>";
                             strStatusDetails = " <b>Processed on: </b> " + 
-                                                Converter.CastToString(p_objReadingExportSchedule.LatestReadingExportActivity.StopDateTime.ToShortDateString()) +
+                                                p_objReadingExportSchedule.LatestReadingExportActivity.StopDateTime.ToShortDateString() +
                                                 " at " + Converter.CastToString(p_objReadingExportSchedule.LatestReadingExportActivity.StopDateTime.TimeOfDay) +
                                                 " <br/> <b>Initiated By:</b> " + p_objReadingExportSchedule.AddedBy;
                             break;
                         case ReadingExportStatus.Failed:
                             lblCurrentStatusValue.Text = Converter.CastToString(ReadingExportStatus.Failed) + "<br/>";
                             strStatusDetails = " <b>Processed on: </b> " + 
-                                                Converter.CastToString(p_objReadingExportSchedule.LatestReadingExportActivity.StopDateTime.ToShortDateString()) +
+                                                p_objReadingExportSchedule.LatestReadingExportActivity.StopDateTime.ToShortDateString() +
                                                 " at " + Converter.CastToString(p_objReadingExportSchedule.LatestReadingExportActivity.StopDateTime.TimeOfDay) +
                                                 " <br/> <b>Initiated By:</b> " + p_objReadingExportSchedule.AddedBy;
                             break;
                         case ReadingExportStatus.Aborted:
                             lblCurrentStatusValue.Text = Converter.CastToString(ReadingExportStatus.Aborted) + "<br/>";
                             strStatusDetails = " <b>Processed on: </b> " +
-                                                Converter.CastToString(p_objReadingExportSchedule.LatestReadingExportActivity.StopDateTime.ToShortDateString()) +
+                                                p_objReadingExportSchedule.LatestReadingExportActivity.StopDateTime.ToShortDateString() +
                                                 " at " + Converter.CastToString(p_objReadingExportSchedule.LatestReadingExportActivity.StopDateTime.TimeOfDay) +
                                                 " <br/> <b>Initiated By:</b> " + p_objReadingExportSchedule.AddedBy;
                             break;
@@ -2492,13 +2491,13 @@ namespace Welririx.MeterManagement.Water
                 IReadingExportSetup objReadingExportSetup = CompList.GetByID(m_READINGEXPORTSETUP) as IReadingExportSetup;
                 if(objReadingExportSetup != null)
                 {
-                    IReadingExportSetupCollection objReadingExportSetup1 = NewComponent(m_READINGEXPORTSETUPSMoniker, CurrentUser) as IReadingExportSetupCollection;
+                    IReadingExportSetupCollection objReadingExportSetups = NewComponent(m_READINGEXPORTSETUPSMoniker, CurrentUser) as IReadingExportSetupCollection;
 
-                    if(objReadingExportSetup1 != null)
+                    if(objReadingExportSetups != null)
                     {
                         // Only the first meter reading export setup is copied into the CompList
                         // setup. If none exists, the user is told and the view closes.
-                        returnResult = objReadingExportSetup1.GetReadingExportSetup(ExportType.MeterReading);
+                        returnResult = objReadingExportSetups.GetReadingExportSetup(ExportType.MeterReading);
                     }
                     else
                     {
@@ -2508,9 +2507,9 @@ namespace Welririx.MeterManagement.Water
 
                     if(returnResult.IsSuccess)
                     {
-                        if(objReadingExportSetup1.Count > NullDefault.IntDefault)
+                        if(objReadingExportSetups.Count > NullDefault.IntDefault)
                         {
-                            returnResult += objReadingExportSetup.CopyFrom(objReadingExportSetup1[0]);
+                            returnResult += objReadingExportSetup.CopyFrom(objReadingExportSetups[0]);
                         }
                         else
                         {
