@@ -163,7 +163,7 @@ namespace Welririx.MeterManagement.Water
 			// Both values are cast straight to bool, so the state value set in InitView and the
 			// checkbox value have to be present.
 			bool blnDisableAutoSchedule = (bool)GetStateValue(m_SVDisableAutoSchedule);
-			bool chkDisable= (bool)GetControlValueContaining(m_DISABLEAUTOSCHEDULECheckBox);
+			bool blnDisableAutoScheduleChecked= (bool)GetControlValueContaining(m_DISABLEAUTOSCHEDULECheckBox);
 
             if(objExportSettingState != null)
 			{
@@ -194,7 +194,7 @@ namespace Welririx.MeterManagement.Water
 					// The block runs when the edited row's date, interval or unit differs from the
 					// stored row, or whenever auto scheduling is on. With auto scheduling off and
 					// nothing changed, only the export date is cleared in the else branch.
-					if(drUpdaterRow.Length > 0 && ( dtUpdaterRowNextReadingDate != dtUpdatedRowNextReadingDate || iUpdaterRowTimeInterval != iUpdatedRowTimeInterval || sUpdaterRowTimeIntervalUnit != sUpdatedRowTimeIntervalUnit ) || (!chkDisable))
+					if(drUpdaterRow.Length > 0 && ( dtUpdaterRowNextReadingDate != dtUpdatedRowNextReadingDate || iUpdaterRowTimeInterval != iUpdatedRowTimeInterval || sUpdaterRowTimeIntervalUnit != sUpdatedRowTimeIntervalUnit ) || (!blnDisableAutoScheduleChecked))
 					{ 
 						// If UpdatedRow is UnScheduled
 						if(!blnIsRouteScheduled)
@@ -215,7 +215,7 @@ namespace Welririx.MeterManagement.Water
 							// applies the edited values only after a Yes.
 							drUpdaterRow[0]["gcNextReadingDate"] = dtUpdaterRowNextReadingDate;
 
-							if(chkDisable)
+							if(blnDisableAutoScheduleChecked)
 							{
 								// With auto scheduling off, the scheduled row's export date is
 								// cleared; otherwise its stored export date is put back.
@@ -246,7 +246,7 @@ namespace Welririx.MeterManagement.Water
 						}
 					}
 							// If nothing is changed and auto scheduling is disabled
-					else if(chkDisable)
+					else if(blnDisableAutoScheduleChecked)
 					{
 						drUpdaterRow[0]["gcExportDate"] = NullDefault.DateTimeDefault;
 					}
@@ -307,16 +307,16 @@ namespace Welririx.MeterManagement.Water
 		public Result OnAddReadingExportRoute()
 		{
 			Result result = Result.Success;
-			ArrayList aExportRouteIDs = new ArrayList();	
+			ArrayList aExportRouteKeys = new ArrayList();	
 			object objControl = GetControlValueContaining(m_ROUTEGrid);
 			if(objControl != null)
 			{
 				GridState objExportRouteState = objControl as GridState;
 				if(objExportRouteState.Data != null)
 				{
-					foreach(DataRow dtRow in objExportRouteState.Data.Table.Rows)
+					foreach(DataRow drRoute in objExportRouteState.Data.Table.Rows)
 					{
-						aExportRouteIDs.Add(dtRow["gcRouteKey"]);
+						aExportRouteKeys.Add(drRoute["gcRouteKey"]);
 					}	
 				}
 				object objAllowOutstandingControl = GetControlValueContaining(m_ALLOWOUTSTANDINGCheckBox);
@@ -325,7 +325,7 @@ namespace Welririx.MeterManagement.Water
 					bool blnAllowOutstanding = StringToBoolean(CastToString(objAllowOutstandingControl));
 					// The popup receives the outstanding flag and the route keys already in the
 					// grid, in that order.
-					result = CallChildApplet(m_ROUTESEARCHMoniker,new EventDelegate(OnCloseReadingExportRoute), new object[]{blnAllowOutstanding,aExportRouteIDs});
+					result = CallChildApplet(m_ROUTESEARCHMoniker,new EventDelegate(OnCloseReadingExportRoute), new object[]{blnAllowOutstanding,aExportRouteKeys});
 				}
 				else
 				{
