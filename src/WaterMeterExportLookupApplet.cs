@@ -156,10 +156,10 @@ namespace Welririx.MeterManagement.Water {
 
                 // Empty key lists are stored so that the first search can cast and clear them
                 // without a null check.
-                ArrayList arLatestExportActivit = new ArrayList();
-                ArrayList arLatestImportActivit = new ArrayList();
-                this.SaveStateValue(m_arLatestExportActivity, arLatestExportActivit);
-                this.SaveStateValue(m_arLatestImportActivity, arLatestImportActivit);
+                ArrayList arLatestExportActivity = new ArrayList();
+                ArrayList arLatestImportActivity = new ArrayList();
+                this.SaveStateValue(m_arLatestExportActivity, arLatestExportActivity);
+                this.SaveStateValue(m_arLatestImportActivity, arLatestImportActivity);
 				// after loading the page set the focus on the first search criterion
 				this.Page.AddCommand(new CmdSetFocus(m_SCHEDULETYPEDropDownBox));
 			}
@@ -233,8 +233,8 @@ namespace Welririx.MeterManagement.Water {
             // capture rule fired on grid select
             SaveStateValue(m_SVGRIDSELECTRULEFIRED, "Y");
 
-			DBOperativeCollection objDBWhereOperatives = new DBOperativeCollection();
-			DBOperativeCollection objDBWhereExpetions = new DBOperativeCollection();
+			DBOperativeCollection objDBSelectExportOperatives = new DBOperativeCollection();
+			DBOperativeCollection objDBWhereExportOperatives = new DBOperativeCollection();
 			DBOperativeCollection objDBSelectImportUpdateOperatives = new DBOperativeCollection();
 			DBOperativeCollection objDBWhereImportUpdateOperatives = new DBOperativeCollection();
 
@@ -258,7 +258,7 @@ namespace Welririx.MeterManagement.Water {
 			bool bIsDisableAutoScheduling = Converter.StringToBoolean(Converter.CastToString(GetControlValueContaining(m_DISABLEAUTO)));
 
             if (eExportType.Equals(ExportType.Cycle)) {
-                StringBuilder readingExportActivity = new StringBuilder();
+                StringBuilder sbExportStatusList = new StringBuilder();
                 // The list held in state is cleared in place before the query replaces it. This
                 // relies on InitialLoad having stored an empty ArrayList, since a missing state
                 // value would make the cast null and Clear throw.
@@ -275,19 +275,19 @@ namespace Welririx.MeterManagement.Water {
                             // example, Success becomes "(a,b,c)" for ExportSuccessImportFailure,
                             // ExportSuccessImportPartial and Success. The list must keep its
                             // brackets because it is appended directly after "Status in".
-                            readingExportActivity.Append("(" + Converter.CastToString((int)ReadingExportStatus.ExportSuccessImportFailure) + ",");
-                            readingExportActivity.Append(Converter.CastToString((int)ReadingExportStatus.ExportSuccessImportPartial) + ",");
-                            readingExportActivity.Append(Converter.CastToString((int)ReadingExportStatus.Success) + ")");
+                            sbExportStatusList.Append("(" + Converter.CastToString((int)ReadingExportStatus.ExportSuccessImportFailure) + ",");
+                            sbExportStatusList.Append(Converter.CastToString((int)ReadingExportStatus.ExportSuccessImportPartial) + ",");
+                            sbExportStatusList.Append(Converter.CastToString((int)ReadingExportStatus.Success) + ")");
                             break;
                         case ReadingExportStatus.Failure:
-                            readingExportActivity.Append("(" + Converter.CastToString((int)ReadingExportStatus.ExportFailure) + ",");
-                            readingExportActivity.Append(Converter.CastToString((int)ReadingExportStatus.Failure) + ")");
+                            sbExportStatusList.Append("(" + Converter.CastToString((int)ReadingExportStatus.ExportFailure) + ",");
+                            sbExportStatusList.Append(Converter.CastToString((int)ReadingExportStatus.Failure) + ")");
                             break;
                         case ReadingExportStatus.Partial:
-                            readingExportActivity.Append("(" + Converter.CastToString((int)ReadingExportStatus.ExportSuccessImportFailure) + ",");
-                            readingExportActivity.Append(Converter.CastToString((int)ReadingExportStatus.Cancelled) + ",");
-                            readingExportActivity.Append(Converter.CastToString((int)ReadingExportStatus.ExportSuccessImportSuccess) + ",");
-                            readingExportActivity.Append(Converter.CastToString((int)ReadingExportStatus.Partial) + ")");
+                            sbExportStatusList.Append("(" + Converter.CastToString((int)ReadingExportStatus.ExportSuccessImportFailure) + ",");
+                            sbExportStatusList.Append(Converter.CastToString((int)ReadingExportStatus.Cancelled) + ",");
+                            sbExportStatusList.Append(Converter.CastToString((int)ReadingExportStatus.ExportSuccessImportSuccess) + ",");
+                            sbExportStatusList.Append(Converter.CastToString((int)ReadingExportStatus.Partial) + ")");
                             break;
                         // Cancelled adds no codes. The activity query then runs without a status
                         // condition and collects the latest activity of every schedule.
@@ -295,44 +295,44 @@ namespace Welririx.MeterManagement.Water {
                             break;
                     }
                     // IR9235 Start
-                    objResult += LoadLatestActivityOnExportSchedules(readingExportActivity.ToString());
+                    objResult += LoadLatestActivityOnExportSchedules(sbExportStatusList.ToString());
                     ArrayList arLatestExportActivityKeys = (ArrayList)GetStateValue(m_arLatestExportActivity);
                     if (arLatestExportActivityKeys.Count > 0) {
-                        objDBWhereExpetions.Add(new IDOperativeByCommonID(m_sPRODUCTFAMILY, "ReadingExportSchedule.ReadingExportActivities.ReadingExportActivityKey", ComparisonOperator.IN, arLatestExportActivityKeys));
+                        objDBWhereExportOperatives.Add(new IDOperativeByCommonID(m_sPRODUCTFAMILY, "ReadingExportSchedule.ReadingExportActivities.ReadingExportActivityKey", ComparisonOperator.IN, arLatestExportActivityKeys));
                     }
                     else {
-                        objDBWhereExpetions.Add(new IDOperativeByCommonID(m_sPRODUCTFAMILY, "ReadingExportSchedule.ReadingExportActivities.ReadingExportActivityKey", ComparisonOperator.Equal, NullDefault.IntDefault));
+                        objDBWhereExportOperatives.Add(new IDOperativeByCommonID(m_sPRODUCTFAMILY, "ReadingExportSchedule.ReadingExportActivities.ReadingExportActivityKey", ComparisonOperator.Equal, NullDefault.IntDefault));
                     }
                     
                 }
 
 
 				if (sRouteID.Length > NullDefault.IntDefault) {
-                    objDBWhereExpetions.Add(new IDOperativeByCommonID(m_sPRODUCTFAMILY, "ReadingExportSchedule.ReadingExportRoutes.Route.RouteId", ComparisonOperator.Like, sRouteID));
+                    objDBWhereExportOperatives.Add(new IDOperativeByCommonID(m_sPRODUCTFAMILY, "ReadingExportSchedule.ReadingExportRoutes.Route.RouteId", ComparisonOperator.Like, sRouteID));
 				}
                 if (sReadingCycle.Length > NullDefault.IntDefault) {
-                    objDBWhereExpetions.Add(new IDOperativeByCommonID(m_sPRODUCTFAMILY, "ReadingExportSchedule.ReadingExportRoutes.Route.ReadingCycle.Code", ComparisonOperator.Like, sReadingCycle));
+                    objDBWhereExportOperatives.Add(new IDOperativeByCommonID(m_sPRODUCTFAMILY, "ReadingExportSchedule.ReadingExportRoutes.Route.ReadingCycle.Code", ComparisonOperator.Like, sReadingCycle));
 				}
 				if (bExcludeOverWrittenRoutes) {
-                    objDBWhereExpetions.Add(new IDOperativeByCommonID(m_sPRODUCTFAMILY, "ReadingExportSchedule.ReadingExportRoutes.HaveBeenOverWrittenFlag", ComparisonOperator.Equal, "N"));
+                    objDBWhereExportOperatives.Add(new IDOperativeByCommonID(m_sPRODUCTFAMILY, "ReadingExportSchedule.ReadingExportRoutes.HaveBeenOverWrittenFlag", ComparisonOperator.Equal, "N"));
 				}
 				if (bIsDisableAutoScheduling) {
-                    objDBWhereExpetions.Add(new IDOperativeByCommonID(m_sPRODUCTFAMILY, "ReadingExportSchedule.DisableAutoScheduling", ComparisonOperator.Equal, "Y"));
+                    objDBWhereExportOperatives.Add(new IDOperativeByCommonID(m_sPRODUCTFAMILY, "ReadingExportSchedule.DisableAutoScheduling", ComparisonOperator.Equal, "Y"));
 				}
 
                 // Date conditions are appended after the route and cycle conditions, into the same
                 // where collection. The select collection receives only the root object name.
-                objResult += BuildSelectAndWhereDBOperatives(objDBWhereOperatives, objDBWhereExpetions, "ReadingExportSchedule");
+                objResult += BuildSelectAndWhereDBOperatives(objDBSelectExportOperatives, objDBWhereExportOperatives, "ReadingExportSchedule");
 
 				IReadingExportScheduleCollection objReadingExportSchedules = this.CompList.GetByID(m_READINGEXPORTSCHEDULESCycle) as IReadingExportScheduleCollection;
 				if (objReadingExportSchedules != null) {
 					objResult += objReadingExportSchedules.Clear();
-					objResult += objReadingExportSchedules.GetExportSchedules(objDBWhereOperatives, objDBWhereExpetions);
+					objResult += objReadingExportSchedules.GetExportSchedules(objDBSelectExportOperatives, objDBWhereExportOperatives);
 				}
             }
             else {
                 // import self schedules
-                StringBuilder readingImportActivity = new StringBuilder();
+                StringBuilder sbImportStatusList = new StringBuilder();
                 ArrayList arLatestImportActivity = (ArrayList)GetStateValue(m_arLatestImportActivity);
                 arLatestImportActivity.Clear();
                 if (sStatus.Length > 0 && (!sStatus.Equals("All"))) {
@@ -342,18 +342,18 @@ namespace Welririx.MeterManagement.Water {
                     ImportMeterStatus eStatus = (ImportMeterStatus)Enum.Parse(typeof(ImportMeterStatus), sStatus);
                     switch (eStatus) {
                         case ImportMeterStatus.Success:
-                            readingImportActivity.Append("(" + Converter.CastToString((int)ImportMeterStatus.Success) + ")");
+                            sbImportStatusList.Append("(" + Converter.CastToString((int)ImportMeterStatus.Success) + ")");
                             break;
                         case ImportMeterStatus.Partial:
-                            readingImportActivity.Append("(" + Converter.CastToString((int)ImportMeterStatus.SuccessWithException) + ",");
-                            readingImportActivity.Append(Converter.CastToString((int)ImportMeterStatus.Partial) + ")");
+                            sbImportStatusList.Append("(" + Converter.CastToString((int)ImportMeterStatus.SuccessWithException) + ",");
+                            sbImportStatusList.Append(Converter.CastToString((int)ImportMeterStatus.Partial) + ")");
                             break;
                         case ImportMeterStatus.Failure:
-                            readingImportActivity.Append("(" + Converter.CastToString((int)ImportMeterStatus.Failure) + ")");
+                            sbImportStatusList.Append("(" + Converter.CastToString((int)ImportMeterStatus.Failure) + ")");
                             break;
                     }
                     // IR9235 Start
-                    objResult += LoadLatestActivityOnImportSchedules(readingImportActivity.ToString());
+                    objResult += LoadLatestActivityOnImportSchedules(sbImportStatusList.ToString());
                     ArrayList arLatestImportActivityKeys = (ArrayList)GetStateValue(m_arLatestImportActivity);
                     if (arLatestImportActivityKeys.Count > 0) {
                         objDBWhereImportUpdateOperatives.Add(new IDOperativeByCommonID(m_sPRODUCTFAMILY, "ReadingImportSchedule.ReadingImportActivities.ReadingImportActivityKey", ComparisonOperator.IN, arLatestImportActivityKeys));
@@ -570,7 +570,7 @@ namespace Welririx.MeterManagement.Water {
 					}
 				}
 				else {
-                    objResult += new Result(this, 0, ResultSeverity.Error, "Unable to find GridState in OnCloseImportFilePopup()");
+                    objResult += new Result(this, ResultCodesApplet.NOTFOUNDControl, ResultSeverity.Error, "Unable to find GridState in OnCloseImportFilePopup()");
 				}
 			}
 			return objResult;
@@ -588,7 +588,7 @@ namespace Welririx.MeterManagement.Water {
                     }
                 }
                 else {
-                    objResult += new Result(this, 0, ResultSeverity.Error, "Unable to find GridState in OnCloseImportFilePopup()");
+                    objResult += new Result(this, ResultCodesApplet.NOTFOUNDControl, ResultSeverity.Error, "Unable to find GridState in OnCloseImportFilePopup()");
                 }
             }
             return objResult;
@@ -645,7 +645,7 @@ namespace Welririx.MeterManagement.Water {
         /// This is due to caching of As2 collections/components and its related child components
         /// Hence to avoid caching the latest Export Activity of a schedule is queried from the DB
         /// </summary>
-        private Result LoadLatestActivityOnExportSchedules(string dbCommaSeparatedWhereStatus) {
+        private Result LoadLatestActivityOnExportSchedules(string p_sCommaSeparatedWhereStatus) {
             // Only the highest activity key per schedule is kept and treated as that schedule's
             // latest activity. Key 1 and below are excluded from the query. The result replaces
             // the state list used by the search.
@@ -659,8 +659,8 @@ namespace Welririx.MeterManagement.Water {
             sbQuery.Append(" Where   READINGEXPORTACTIVITYKEY > 1 ");
 
             // An empty status list means no status condition at all.
-            if (dbCommaSeparatedWhereStatus.Length > 0) {
-                sbQuery.Append(" AND   Status in " + dbCommaSeparatedWhereStatus);
+            if (p_sCommaSeparatedWhereStatus.Length > 0) {
+                sbQuery.Append(" AND   Status in " + p_sCommaSeparatedWhereStatus);
             }
 
             sbQuery.Append(" Group by READINGEXPORTSCHEDULEKEY ");
@@ -710,7 +710,7 @@ namespace Welririx.MeterManagement.Water {
         /// This is due to caching of As2 collections/components and its related child components
         /// Hence to avoid caching the latest Import Activity of a schedule is queried from the DB
         /// </summary>
-        private Result LoadLatestActivityOnImportSchedules(string dbCommaSeparatedWhereStatus) {
+        private Result LoadLatestActivityOnImportSchedules(string p_sCommaSeparatedWhereStatus) {
             // Same rule as the export query, applied to import activities. The highest import
             // activity key per import schedule is saved in state for the self import search.
             Result objResult = Result.Success;
@@ -722,8 +722,8 @@ namespace Welririx.MeterManagement.Water {
             sbQuery.Append("    Metermanagement_Water.ReadingIMportActivity ");
             sbQuery.Append(" Where   READINGIMPORTACTIVITYKEY > 1 ");
 
-            if (dbCommaSeparatedWhereStatus.Length > 0) {
-                sbQuery.Append(" AND   Status in " + dbCommaSeparatedWhereStatus);
+            if (p_sCommaSeparatedWhereStatus.Length > 0) {
+                sbQuery.Append(" AND   Status in " + p_sCommaSeparatedWhereStatus);
             }
 
             sbQuery.Append(" Group by READINGIMPORTSCHEDULEKEY ");
@@ -786,12 +786,12 @@ namespace Welririx.MeterManagement.Water {
 				
 				objgscbReadingExportRoutes.PrimaryColumn = "gcReadingExportRouteKey";
 
-				this.CreateChildGridColumns(objgscbReadingExportRoutes, "gcReadingCycle", "Cycle", "ReadingExportRoute.Route.ReadingCycle.Code", "The cycle to which routes are assigned.", (int) 65,EditBox.TextFormats.Standard, DataType.String, false);
-				this.CreateChildGridColumns(objgscbReadingExportRoutes, "gcRouteID", "Route ID", "ReadingExportRoute.Route.RouteId", "The Id to uniquely identify a route.", (int) 65, EditBox.TextFormats.Standard, DataType.String, false);
-				this.CreateChildGridColumns(objgscbReadingExportRoutes, "gcRouteStatus", "Status Of Last Export", "ReadingExportRoute.LatestReadingExportRouteDetail.Status", "Status of route participating in the export schedule.", (int) 150, EditBox.TextFormats.Standard, DataType.String, false);
-				this.CreateChildGridColumns(objgscbReadingExportRoutes, "gcIsHasException", "Export Has Exceptions", "ReadingExportRoute.LatestReadingExportRouteDetail.IsHasException", "Indicates whether few meters in this route did not qualify as a valid meter for the scheduled export.", (int) 150, EditBox.TextFormats.Standard, DataType.String, false );
-				this.CreateChildGridColumns(objgscbReadingExportRoutes, "gcRouteIsImported", "Imported", "ReadingExportRoute.LatestReadingExportRouteDetail.IsImported", "Whether routes participating in the Export scheduled were imported back into the system or not.", (int) 70, EditBox.TextFormats.Standard, DataType.String, false );
-				this.CreateChildGridColumns(objgscbReadingExportRoutes, "gcRouteIsOverwritten", "Overwritten", "ReadingExportRoute.HaveBeenOverWrittenFlag", "Identifies that Route is been overwritten and is used in another new Export Schedule.", (int) 80, EditBox.TextFormats.Standard, DataType.String, false );
+				this.CreateChildGridColumns(objgscbReadingExportRoutes, "gcReadingCycle", "Cycle", "ReadingExportRoute.Route.ReadingCycle.Code", "The cycle to which routes are assigned.", 65,EditBox.TextFormats.Standard, DataType.String, false);
+				this.CreateChildGridColumns(objgscbReadingExportRoutes, "gcRouteID", "Route ID", "ReadingExportRoute.Route.RouteId", "The Id to uniquely identify a route.", 65, EditBox.TextFormats.Standard, DataType.String, false);
+				this.CreateChildGridColumns(objgscbReadingExportRoutes, "gcRouteStatus", "Status Of Last Export", "ReadingExportRoute.LatestReadingExportRouteDetail.Status", "Status of route participating in the export schedule.", 150, EditBox.TextFormats.Standard, DataType.String, false);
+				this.CreateChildGridColumns(objgscbReadingExportRoutes, "gcIsHasException", "Export Has Exceptions", "ReadingExportRoute.LatestReadingExportRouteDetail.IsHasException", "Indicates whether few meters in this route did not qualify as a valid meter for the scheduled export.", 150, EditBox.TextFormats.Standard, DataType.String, false );
+				this.CreateChildGridColumns(objgscbReadingExportRoutes, "gcRouteIsImported", "Imported", "ReadingExportRoute.LatestReadingExportRouteDetail.IsImported", "Whether routes participating in the Export scheduled were imported back into the system or not.", 70, EditBox.TextFormats.Standard, DataType.String, false );
+				this.CreateChildGridColumns(objgscbReadingExportRoutes, "gcRouteIsOverwritten", "Overwritten", "ReadingExportRoute.HaveBeenOverWrittenFlag", "Identifies that Route is been overwritten and is used in another new Export Schedule.", 80, EditBox.TextFormats.Standard, DataType.String, false );
 			}
 			else {
                 objResult += new Result(this, ResultCodesApplet.NOTFOUNDControl, ResultSeverity.Error, "Unable to find Control " + p_sReadingExportSearchResultGrid + " (Grid) in BindChildGridForRoutes().");
@@ -807,7 +807,6 @@ namespace Welririx.MeterManagement.Water {
 
 			p_dbSelect.Add(new IDOperativeByCommonID(m_sPRODUCTFAMILY, p_sExportImportObject));
 			DateTime dtSelectedDate;
-			dtSelectedDate = new DateTime();
 			bool bIsEquals = Converter.StringToBoolean(Converter.CastToString(GetControlValueContaining(m_SCHEDULEDATEEQUALRadioButton)));
 			// "Equals" covers the whole chosen day as a half-open range. A date D matches starting
 			// dates from D 00:00 up to, but not including, D+1 00:00, so times within D are
