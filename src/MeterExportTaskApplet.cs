@@ -64,11 +64,11 @@ namespace Welririx.MeterManagement.Water
                 {
                     // The route component is registered under "ReadingExportRoute", which is the
                     // root of the edit box Bind paths.
-                    CompList.Add((IComponent)readingExportRoute, m_ReadingExportRoute);
+                    CompList.Add(readingExportRoute, m_ReadingExportRoute);
                 }
                 else
                 {
-                    rReturn += new Result(this, 0, ResultSeverity.Error, "Null component ReadingExportRoute in SetDefaultValues().");
+                    rReturn += new Result(this, AppletResultCodes.NULLComponent, ResultSeverity.Error, "Null component ReadingExportRoute in SetDefaultValues().");
                 }
             }
             return rReturn;
@@ -207,23 +207,23 @@ namespace Welririx.MeterManagement.Water
                                 // OnClickSchedule splits the clicked ID on '^' to recover it. Keep
                                 // the separator and the two-part shape in step with that method.
                                 // For schedule 42 the ID is "1lblScheduleKey^42".
-                                rReturn += dynamicGUI.AddLabel(readingExportScheduleIt + "lblScheduleKey^" + scheduleKey, Converter.CastToString(" " + scheduleKey), "OnClickSchedule", false, DynamicGUI.ControlAlignment.Left, false, 100, "", true);
+                                rReturn += dynamicGUI.AddLabel(readingExportScheduleIt + "lblScheduleKey^" + scheduleKey, " " + scheduleKey, "OnClickSchedule", false, DynamicGUI.ControlAlignment.Left, false, 100, "", true);
 
                                 int iReadingExportRouteIt = NullDefault.IntDefault;
                                 foreach (IReadingExportRoute readingExportRoute in exportSchedule.ReadingExportRoutes)
                                 {
                                     ++iReadingExportRouteIt;
-                                    string iRouteKey = readingExportRoute.Route.RouteId;
+                                    string sRouteID = readingExportRoute.Route.RouteId;
                                     string sCycle = readingExportRoute.Route.ReadingCycle.Code;
 
                                     dynamicGUI.SetToDefaultParent();
                                     // Route position and route ID are joined into the control ID
                                     // with "_" between them, so every route gets its own ID within
                                     // the schedule even if route IDs repeat.
-                                    rReturn = rReturn + dynamicGUI.AddTextTemplate(readingExportScheduleIt + "ttRoute" + iReadingExportRouteIt + "_" + iRouteKey, "{0}{1}", 500, false);
-                                    dynamicGUI.SetParent(readingExportScheduleIt + "ttRoute" + iReadingExportRouteIt + "_" + iRouteKey);
-                                    rReturn = rReturn + dynamicGUI.AddLabel(readingExportScheduleIt + "lblCycle" + iReadingExportRouteIt + "_" + iRouteKey + sCycle, "Cycle: " + sCycle, NullDefault.StringDefault, false, DynamicGUI.ControlAlignment.Vertical, false, 200, "", true);
-                                    rReturn = rReturn + dynamicGUI.AddLabel(readingExportScheduleIt + "lblRoute" + iReadingExportRouteIt + "_" + iRouteKey, "   Route: " + iRouteKey, NullDefault.StringDefault, false, DynamicGUI.ControlAlignment.Left, false, 200, "", true);
+                                    rReturn = rReturn + dynamicGUI.AddTextTemplate(readingExportScheduleIt + "ttRoute" + iReadingExportRouteIt + "_" + sRouteID, "{0}{1}", 500, false);
+                                    dynamicGUI.SetParent(readingExportScheduleIt + "ttRoute" + iReadingExportRouteIt + "_" + sRouteID);
+                                    rReturn = rReturn + dynamicGUI.AddLabel(readingExportScheduleIt + "lblCycle" + iReadingExportRouteIt + "_" + sRouteID + sCycle, "Cycle: " + sCycle, NullDefault.StringDefault, false, DynamicGUI.ControlAlignment.Vertical, false, 200, "", true);
+                                    rReturn = rReturn + dynamicGUI.AddLabel(readingExportScheduleIt + "lblRoute" + iReadingExportRouteIt + "_" + sRouteID, "   Route: " + sRouteID, NullDefault.StringDefault, false, DynamicGUI.ControlAlignment.Left, false, 200, "", true);
                                 }
                             }
                         }
@@ -248,7 +248,7 @@ namespace Welririx.MeterManagement.Water
                 bool bLoadExistingTask = GetStateValue<bool>(m_SVLOADCONDITIONS);
                 if (bLoadExistingTask)
                 {
-                    rReturn += GetExportRunRunStateValue(m_SVMETEREXPORTTASKCONDITION, out m_WaterMeterExportTaskConditionConfig);
+                    rReturn += GetExportRunStateValue(m_SVMETEREXPORTTASKCONDITION, out m_WaterMeterExportTaskConditionConfig);
                     readingCycleEditBox.Text = m_WaterMeterExportTaskConditionConfig.MeterReadingCycle;
                 }
                 rReturn += dynamicGUI.AddEditBox(readingCycleEditBox, (byte)DynamicGUI.ControlAlignment.Vertical, 0);
@@ -285,11 +285,10 @@ namespace Welririx.MeterManagement.Water
 
                 // The stored condition is read again on every get. If it is missing, the empty
                 // string is returned instead of XML.
-                rReturn = GetExportRunRunStateValue(m_SVMETEREXPORTTASKCONDITION, out m_WaterMeterExportTaskConditionConfig);
-                object o = m_WaterMeterExportTaskConditionConfig;
-                if (rReturn.IsSuccess && o != null)
+                rReturn = GetExportRunStateValue(m_SVMETEREXPORTTASKCONDITION, out m_WaterMeterExportTaskConditionConfig);
+                if (rReturn.IsSuccess && m_WaterMeterExportTaskConditionConfig != null)
                 {
-                    xmlSerializer.Serialize(writer, o);
+                    xmlSerializer.Serialize(writer, m_WaterMeterExportTaskConditionConfig);
                 }
                 return stringBuilder.ToString();
             }
@@ -319,7 +318,7 @@ namespace Welririx.MeterManagement.Water
             Result rReturn = Result.Success;
             bool bValidParams = NullDefault.BoolDefault;
             rReturn += ValidateMeterExportParams(out bValidParams);
-            if (rReturn.IsSuccess && bValidParams != false)
+            if (rReturn.IsSuccess && bValidParams)
             {
                 // This replaces the validation result with the outcome of reading the form, rather
                 // than adding to it.
@@ -329,7 +328,7 @@ namespace Welririx.MeterManagement.Water
             {
                 // Any failure, including an invalid cycle, is turned into a fatal result with code
                 // 500. The earlier messages are dropped and only the exception is kept.
-                rReturn = new Result((long)500, ResultSeverity.Fatal, rReturn.Exception);
+                rReturn = new Result(500, ResultSeverity.Fatal, rReturn.Exception);
             }
             return rReturn;
         }
@@ -342,11 +341,11 @@ namespace Welririx.MeterManagement.Water
             // it; the condition is returned only if the combined result succeeds.
             rReturn = GetControlValues();
 
-            rReturn += GetExportRunRunStateValue(m_SVMETEREXPORTTASKCONDITION, out m_WaterMeterExportTaskConditionConfig);
+            rReturn += GetExportRunStateValue(m_SVMETEREXPORTTASKCONDITION, out m_WaterMeterExportTaskConditionConfig);
 
             if (rReturn.IsSuccess)
             {
-                condition = m_WaterMeterExportTaskConditionConfig; ;
+                condition = m_WaterMeterExportTaskConditionConfig;
             }
             return rReturn;
         }
@@ -360,7 +359,7 @@ namespace Welririx.MeterManagement.Water
             Result rReturn = Result.Success;
 
             //Get the schedule condition
-            rReturn = GetExportRunRunStateValue(m_SVMETEREXPORTTASKCONDITION, out m_WaterMeterExportTaskConditionConfig);
+            rReturn = GetExportRunStateValue(m_SVMETEREXPORTTASKCONDITION, out m_WaterMeterExportTaskConditionConfig);
             string readingCycle = NullDefault.StringDefault;
 
             //Only save 1 variable, which will be used to determine which meter read route to run and which schedule to run (used in MeterReadRunTask)
@@ -414,19 +413,19 @@ namespace Welririx.MeterManagement.Water
         {
             Result rReturn = Result.Success;
             p_bIsValidInput = true;
-            IReadingCycle cyle = base.NewComponent<IReadingCycle>();
+            IReadingCycle cycle = base.NewComponent<IReadingCycle>();
             string readingCycle = NullDefault.StringDefault;
-            if (cyle != null)
+            if (cycle != null)
             {
                 rReturn += GetFormControlValue("ebReadingCycle", ref readingCycle);//or from widgte via GetControlValue
                 if (rReturn.IsSuccess)
                 {
-                    cyle.Code = readingCycle;
-                    rReturn += cyle.Load();
+                    cycle.Code = readingCycle;
+                    rReturn += cycle.Load();
                     // An unknown cycle code shows a message box and produces a fatal result.
                     // p_bIsValidInput stays true, so OnValidate relies on the result to stop the
                     // save.
-                    if (!cyle.IsLoaded)
+                    if (!cycle.IsLoaded)
                     {
                         rReturn += ShowErrorMessage(100, "InvalidBillingCyle");
                     }
@@ -459,7 +458,7 @@ namespace Welririx.MeterManagement.Water
         private Result SetCycleParam(DynamicGUI dynamicGUI)
         {
             Result rReturn = Result.Success;
-                rReturn = GetExportRunRunStateValue(m_SVMETEREXPORTTASKCONDITION, out m_WaterMeterExportTaskConditionConfig);
+                rReturn = GetExportRunStateValue(m_SVMETEREXPORTTASKCONDITION, out m_WaterMeterExportTaskConditionConfig);
 
                 if (rReturn.IsSuccess && m_WaterMeterExportTaskConditionConfig != null)
                 {
@@ -494,22 +493,22 @@ namespace Welririx.MeterManagement.Water
         /// To get the meter export task condition from state value. 
         /// </summary>
         /// <returns></returns>
-        private Result GetExportRunRunStateValue(string p_sValueType, out WaterMeterExportTaskCondition p_objStateValue)
+        private Result GetExportRunStateValue(string p_sValueType, out WaterMeterExportTaskCondition p_objStateValue)
         {
             Result rReturn = Result.Success;
-            WaterMeterExportTaskCondition obj = new WaterMeterExportTaskCondition();
+            WaterMeterExportTaskCondition objCondition = new WaterMeterExportTaskCondition();
             object savedStateValue = GetStateValue(p_sValueType);
             // When nothing is stored, a new empty condition is still handed back along with an
             // error result. Callers that check IsSuccess skip it.
             if (savedStateValue != null)
             {
-                obj = (WaterMeterExportTaskCondition)savedStateValue;
+                objCondition = (WaterMeterExportTaskCondition)savedStateValue;
             }
             else
             {
                 rReturn += new Result(this, 0, ResultSeverity.Error, "StateValue NOT FOUND in GetDirectDebitRunStateValue.");
             }
-            p_objStateValue = obj;
+            p_objStateValue = objCondition;
             return rReturn;
         }
 
